@@ -1,0 +1,22 @@
+public enum ABScreenId
+{
+    None,
+    MainMenu,
+    TabPage,
+    TimerScreen,
+    ChapterEnd,
+    UserData,
+    MissionEndPage,
+    SubStory,
+    SubWhatYouNeed,
+    SubShipSetup,
+    SubBoardSetup,
+    SubGoal,
+    SubResume,
+    SubMissionComplete,
+    SubMissionFailed,
+    SubCustomTheTreasureMap,
+    SubCustomKraken,
+    SubCustomTheSiege,
+    CustomChapterEndTheKingOfPirates,
+}

@@ -1,0 +1,9 @@
+public enum CardinalDirections
+{
+    N,
+    NE,
+    SE,
+    S,
+    SW,
+    NW
+}

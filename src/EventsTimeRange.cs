@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class EventsTimeRange
+{
+	public int start;
+	public int end;
+}

@@ -1,0 +1,13 @@
+public enum Missions
+{
+    TheEscape,
+    LootLootLoot,
+    TheGreatBattle,
+    FreeWilly,
+    TheThreasureMap,
+    Breakthrough,
+    TreasureIsland,
+    TheKraken,
+    TheKingOfPirates,
+    TheSiege,
+}

@@ -1,0 +1,4 @@
+public enum ShipModules
+{
+    Hull, Cannon_left, Cannon_right, Sail, Recharge, Lookout, Helm
+}

@@ -1,0 +1,8 @@
+public enum Upgrades
+{
+    None,
+    Berth,
+    Berta,
+    Willy,
+    Beak
+}
