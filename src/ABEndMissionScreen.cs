@@ -170,7 +170,7 @@ public class ABEndMissionScreen : ABMissionScreen
 
     public void OnConfirm()
     {
-        if (PositiveResult && this.MissionData.rewardUpgrade != CardData.Upgrades.BASE)
+        if (PositiveResult && this.MissionData.rewardUpgrade != Upgrades.None)
         {
             CardDescriptionPopup p = DataLayer.GraphicResources.InstantiateUnlockedUpgradePopup(rect, this.MissionData.rewardUpgrade);
             p.ButtonPressed += delegate (int buttonId)

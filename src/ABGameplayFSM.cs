@@ -5,22 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 #endregion
 
-//graphics
-public enum ABScreenId
-{
-	None,
-	
-	MissionBriefing,
-	
-	TabPage,
-	TimerScreen,
-	ChapterEnd,
-	CustomChapterEndTheKingOfPirates,
-	UserData,
-	MissionEndPage,
-	
-	_count_
-}
 
 public class ABGameplayFSM : MonoBehaviour 
 {
@@ -180,7 +164,7 @@ public class ABGameplayFSM : MonoBehaviour
 			if (chapterEnd.PositiveResult)
 			{
 				//HACK : this mission has its own chapter end
-				if (DataLayer.Session.CurrentMissionId == (int) Missions.TheKingOfPiratesVincenzo2)
+				if (DataLayer.Session.CurrentMissionId == (int) Missions.TheKingOfPirates)
 				{
 					return (getTheKingOfPiratesCustomChapterEnd());
 				}

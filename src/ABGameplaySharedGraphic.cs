@@ -1,11 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using PiratAge.Data;
-using Prime31.ZestKit;
 using UnityEngine.SceneManagement;
 using TMPro;
-using PiratAge;
 
 public class ABGameplaySharedGraphic : StackSharedGraphic
 {
@@ -132,9 +129,9 @@ public class ABGameplaySharedGraphic : StackSharedGraphic
 				string difficultyString=string.Empty;
 				switch(DataLayer.Instance.Difficulty)
 				{
-					case GameDifficulty.easy: difficultyString="Easy"; break;
-					case GameDifficulty.normal: difficultyString="Normal"; break;
-					case GameDifficulty.hard: difficultyString="Hell"; break;
+					case DifficultyManager.EASY: difficultyString="Easy"; break;
+					case DifficultyManager.MEDIUM: difficultyString="Normal"; break;
+					case DifficultyManager.HARD: difficultyString="Hell"; break;
 				}
 				DataLayer.SendAnalitycsCustomEvent("Missione abbandonata",new System.Collections.Generic.Dictionary<string, object>()
 				{

@@ -470,10 +470,9 @@ public class ABMainMenuFSM : MonoBehaviour
 	
 	void updateMapUI()
 	{
-		var currentCampaign = DataLayer.Campaign;
 		
-		currentCampaign.currentCampaign.LoadScores();
-		currentCampaign.currentCampaign.ComputeTotalScore();
+		DataLayer.Campaign.currentCampaign.LoadScores();
+		DataLayer.Campaign.currentCampaign.ComputeTotalScore();
 		
 		menuUI.Score = DataLayer.Campaign.TotalScore;
 		

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DataLayer;
+using static DataLayer;
 using TMPro;
 using UnityEngine.UI;
 

@@ -15,11 +15,11 @@ public class ChapterDurationLabel : MonoBehaviour
 
         foreach (ChapterData item in chaptersData)
         {
-            chapterDuration += item.chapterDuration[DataLayer.DataLayer.Instance.Difficulty];
+            chapterDuration += item.chapterDuration[DataLayer.Instance.Difficulty];
 
             if (item.durationModifier != null)
             {
-                int playerCount = DataLayer.DataLayer.Instance.PlayerCount;
+                int playerCount = DataLayer.Instance.PlayerCount;
 
                 foreach (IntTuple mod in item.durationModifier)
                 {

@@ -13,14 +13,14 @@ public class ChapterStartingDamageLabel : MonoBehaviour
     {
         chapterStartingDamageLabel = GetComponent<Text>();
 
-        StringBuilder sb = new StringBuilder(damageData.startingDamages.Length + damageData.difficultyModifiers[DataLayer.DataLayer.Instance.Difficulty].additions.Length);
+        StringBuilder sb = new StringBuilder(damageData.startingDamages.Length + damageData.difficultyModifiers[DataLayer.Instance.Difficulty].additions.Length);
         foreach (string startDamage in damageData.startingDamages)
         {
             sb.Append(startDamage);
             sb.Append("\n");
         }
 
-        foreach (string startDamage in damageData.difficultyModifiers[DataLayer.DataLayer.Instance.Difficulty].additions)
+        foreach (string startDamage in damageData.difficultyModifiers[DataLayer.Instance.Difficulty].additions)
         {
             sb.Append(startDamage);
             sb.Append("\n");

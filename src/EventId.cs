@@ -30,4 +30,5 @@ public enum EventId
     DrawFromSideDeckNE,
     DrawFromSideDeckSW,
     DrawFromSideDeckSE,
+    KrakenTentacleChange,
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using InputSlot;
 using TMPro;
 
 public class InputSlotCheckCustom : MonoBehaviour, InputSlotGraphic.IInputSlot

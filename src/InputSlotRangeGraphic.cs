@@ -1,5 +1,4 @@
 using UnityEngine;
-using InputSlot;
 using TMPro;
 
 public class InputSlotRangeGraphic : MonoBehaviour, InputSlotGraphic.IInputSlot

@@ -28,6 +28,7 @@ public class MissionCardScreen : MissionScreen
                 {
                     addNewColumn();
                 }
+                columns[columns.Count - 1].AddCard(0, item.cardId, item.quantity);
             }
         }
     }

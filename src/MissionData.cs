@@ -45,10 +45,10 @@ public class MissionData : ScriptableObject
 	//return the parent folder in case of grouped art assets
 	CardsDeckEnum groupedId(CardsDeckEnum cardId)
 	{		
-		if (cardId >= CardsDeckEnum.PassagesFromRound1 && cardId <= CardsDeckEnum.PassageFromRound2)
+		if (cardId >= CardsDeckEnum.PassagesFromRound1 && cardId <= CardsDeckEnum.PassagesFromRound1)
 			return CardsDeckEnum.Group_Passages;
 
-		if (cardId >= CardsDeckEnum.PiadeDellaMotherlandRound1 && cardId <= CardsDeckEnum.LettoDaControllareRound1)
+		if (cardId >= CardsDeckEnum.PirateShip1 && cardId <= CardsDeckEnum.PirateShip6)
 			return CardsDeckEnum.Group_PirateShips;
 
 		return cardId;

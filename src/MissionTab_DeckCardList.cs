@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Assertions.Comparers;
 using System;
 
 public class MissionTab_DeckCardList : ABMissionScreen
@@ -28,15 +27,15 @@ public class MissionTab_DeckCardList : ABMissionScreen
 
         foreach (CardsDeckEnum item in cardList)
         {
-            if(item < CardsDeckEnum.Upgrade_Basic_MixedAmmunitionKit)
+            if(item < CardsDeckEnum.Token_Rest)
             {
                 basic.Add(item);
             }
-            else if(item >= CardsDeckEnum.Upgrade_Basic_MixedAmmunitionKit && item < CardsDeckEnum.Token_Damage)
+            else if(item >= CardsDeckEnum.Token_Rest && item < CardsDeckEnum.Upgrade_Berth)
             {
                 tokens.Add(item);
             }
-            else if(item >= CardsDeckEnum.Token_Damage && item <= CardsDeckEnum.Ship_Sail)
+            else if(item >= CardsDeckEnum.Upgrade_Berth && item <= CardsDeckEnum.Ship_Sail)
             {
                 upgrades.Add(item);
             }

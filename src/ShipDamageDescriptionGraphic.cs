@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Collections;
 using UnityEngine.UI;
 using System.Collections;
 using TMPro;

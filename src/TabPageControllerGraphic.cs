@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using DataLayer;
+using static DataLayer;
 using TMPro;
 
 public class TabPageControllerGraphic : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DataLayer;
 using TMPro;
 
 public class TabPageControllerGraphic_LEGACY : MonoBehaviour

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ChapterFameResults : ScriptableObject
+{
+    public FameThresholds[] difficultyValues;
+}
