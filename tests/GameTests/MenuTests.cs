@@ -267,10 +267,9 @@ public class MenuTests
 		Assert.True(Shows(Duration(brief, 2, 2)));
 		Play.Tap("StartBrief");
 		Assert.Equal(1, DataLayer.Session.CurrentMissionId);
+		Player.Wait(2.5f);
+		Assert.Equal(new[] { 2 }, SceneManager.LoadedScenes.Select(s => s.buildIndex));
+		Assert.NotNull(Play.Find<ABGameplayFSM>());
 		Play.NoErrors();
-		// the start loads scene 2 (or says it has no such scene while the gameplay view is missing)
-		var missing = Record.Exception(() => Player.Wait(2.5f));
-		if (missing != null) Assert.Contains("Scenes/Gameplay", missing.Message);
-		else Assert.Contains(2, SceneManager.LoadedScenes.Select(s => s.buildIndex));
 	}
 }
