@@ -35,7 +35,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		[SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-		public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
 	}
 
 	[Serializable]
@@ -43,7 +42,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void Invoke()
 		{
 			foreach (var call in m_PersistentCalls.ToList()) call.Invoke(null, false);
@@ -56,7 +54,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg0)
 		{
 			foreach (var call in m_PersistentCalls.ToList()) call.Invoke(arg0, true);
