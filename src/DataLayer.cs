@@ -665,6 +665,8 @@ public class DataLayer
 			{
 				TheKingOfPirates.BlackBeardVotes = 0;
 				TheKingOfPirates.PlayersVotes = 0;
+				TheKingOfPirates.PlayerFame = 0;
+				TheKingOfPirates.BlackBeardFame = 0;
 			}
 		}
 

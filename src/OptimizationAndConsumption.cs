@@ -75,9 +75,9 @@ public class OptimizationAndConsumption : MonoBehaviour {
     public void ResolutionUp()
     {
         if (resolutionStep < resolutionArrayAndroid.Length - 1) { 
+            resolutionStep++;
             Screen.SetResolution((int)resolutionArrayAndroid[resolutionStep].x, (int)resolutionArrayAndroid[resolutionStep].y, true);
             textArray[2].text = Screen.currentResolution.width + " / " + Screen.currentResolution.height;
-            resolutionStep++;
         }
 
     }
@@ -85,9 +85,9 @@ public class OptimizationAndConsumption : MonoBehaviour {
     public void ResolutionDown()
     {
         if (resolutionStep > 0) { 
+            resolutionStep--;
             Screen.SetResolution((int)resolutionArrayAndroid[resolutionStep].x, (int)resolutionArrayAndroid[resolutionStep].y, true);
             textArray[2].text = Screen.currentResolution.width + " / " + Screen.currentResolution.height;
-            resolutionStep--;
         }
     }
 
@@ -118,6 +118,10 @@ public class OptimizationAndConsumption : MonoBehaviour {
 
     public void TextureDown()
     {
+
+        QualitySettings.DecreaseLevel(true);
+
+        QualitySettings.masterTextureLimit = 1;
     }
     
     private int GetBatteryLevel()

@@ -118,8 +118,7 @@ public class StackPageNavigationManager : MonoBehaviour
         stack.Add(section);
         actualIndex = stack.Count - 1;
 
-        StartCoroutine(transition(previous));
-        section.OnIsShown();
+        StartCoroutine(transition(previous, section));
     }
 
     // Pops the displayed page; the root page (nothing beneath it) is never popped.
@@ -158,20 +157,24 @@ public class StackPageNavigationManager : MonoBehaviour
         section.gameObject.SetActive(true);
         actualIndex = index;
 
-        StartCoroutine(transition(previous));
-        section.OnIsShown();
+        StartCoroutine(transition(previous, section));
     }
 
-    // Keeps IsAnimating true for the transition, then hides the page that was shown before.
-    IEnumerator transition(LazySection previous)
+    // Hides the page that leaves (it takes no more taps), keeps IsAnimating true for the transition,
+    // then the page is shown.
+    IEnumerator transition(LazySection previous, LazySection section)
     {
         runningTransitions++;
-        yield return new WaitForSeconds(transitionDuration);
-        if (previous != null && previous != ActualPage)
+        if (previous != null && previous != section)
         {
             previous.gameObject.SetActive(false);
         }
+        yield return new WaitForSeconds(transitionDuration);
         runningTransitions--;
+        if (section == ActualPage)
+        {
+            section.OnIsShown();
+        }
     }
 
     public void DEV_PrintStack()

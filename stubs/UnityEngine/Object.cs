@@ -27,7 +27,6 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original); }
-		public static Object Instantiate(Object original) { return Cloner.Instantiate(original); }
 		public static void Destroy(Object obj) { PlayerLoop.QueueDestroy(obj); }
 		public static void DestroyImmediate(Object obj) { PlayerLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
@@ -51,7 +50,6 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
 	}
 
 	public class Component : Object
@@ -97,7 +95,6 @@ namespace UnityEngine
 		[SerializeField] internal bool m_Active = true;
 		internal bool asset;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false, false) { }
 		internal GameObject(string name, bool rect, bool isAsset)
 		{
@@ -166,7 +163,6 @@ namespace UnityEngine
 		}
 		public Transform parent { get { return m_Parent; } set { SetParent(value); } }
 		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)

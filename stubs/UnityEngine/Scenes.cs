@@ -76,6 +76,7 @@ namespace UnityEngine.SceneManagement
 		/// <summary>Loads root views as a scene: Single destroys every loaded scene's objects but DontDestroyOnLoad ones.</summary>
 		public static Scene LoadViews(int buildIndex, string name, string[] rootViews, LoadSceneMode mode)
 		{
+			var templates = rootViews.Select(path => Resources.Load<GameObject>(path) ?? throw new FileNotFoundException("no root view " + path)).ToList();
 			if (mode == LoadSceneMode.Single)
 			{
 				foreach (var scene in loaded.ToList())
@@ -87,12 +88,7 @@ namespace UnityEngine.SceneManagement
 			loaded.Add(newScene);
 			var previous = active;
 			active = newScene;
-			foreach (var path in rootViews)
-			{
-				var template = Resources.Load<GameObject>(path);
-				if (template == null) throw new FileNotFoundException("no root view " + path);
-				Cloner.Instantiate(template, false);
-			}
+			foreach (var template in templates) Cloner.Instantiate(template, false);
 			if (mode == LoadSceneMode.Additive && previous != null) active = previous;
 			return newScene;
 		}
@@ -123,8 +119,9 @@ namespace UnityEngine
 				if (values == null)
 				{
 					var path = FilePath;
-					values = !string.IsNullOrEmpty(path) && File.Exists(path)
-						? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path))
+					var text = !string.IsNullOrEmpty(path) && File.Exists(path) ? File.ReadAllText(path) : "";
+					values = text.Trim() != ""
+						? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(text)
 						: new Dictionary<string, JsonElement>();
 				}
 				return values;
@@ -153,7 +150,6 @@ namespace UnityEngine
 		}
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		/// <summary>Forgets what is in memory, so the next read loads the file again (a new run of the app).</summary>
 		public static void Reload() { values = null; }
 	}

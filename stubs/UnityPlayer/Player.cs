@@ -42,7 +42,8 @@ public static class Player
 	/// <summary>Instantiates another root view as the only scene.</summary>
 	public static void Open(string view)
 	{
-		SceneManager.LoadViews(-1, view, new[] { view }, LoadSceneMode.Single);
+		try { SceneManager.LoadViews(-1, view, new[] { view }, LoadSceneMode.Single); }
+		catch (FileNotFoundException) { Console.WriteLine("[player] no view " + view); return; }
 		PlayerLoop.RunFrame();
 	}
 
@@ -60,7 +61,7 @@ public static class Player
 		var data = new PointerEventData { position = target.transform.position };
 		for (var t = target.transform; t != null; t = t.parent)
 			foreach (var filter in t.GetComponents<ICanvasRaycastFilter>())
-				if ((!(filter is Behaviour b) || b.isActiveAndEnabled) && !filter.IsRaycastLocationValid(data.position, Camera.main))
+				if ((!(filter is Behaviour b) || b.isActiveAndEnabled) && !RaycastValid(filter, data))
 				{
 					Console.WriteLine("[player] the tap on " + name + " falls through");
 					return false;
@@ -72,6 +73,13 @@ public static class Player
 		ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerExitHandler);
 		PlayerLoop.RunFrame();
 		return true;
+	}
+
+	/// <summary>Asks a raycast filter; one that throws is logged as Unity logs it, and the tap is lost.</summary>
+	static bool RaycastValid(ICanvasRaycastFilter filter, PointerEventData data)
+	{
+		try { return filter.IsRaycastLocationValid(data.position, Camera.main); }
+		catch (Exception e) { PlayerLoop.LogException(e); return false; }
 	}
 
 	/// <summary>OnApplicationPause to the active components that have it.</summary>
@@ -128,7 +136,7 @@ public static class Player
 			switch (command)
 			{
 				case "tap": Tap(arg); break;
-				case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "wait" when float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds): Wait(seconds); break;
 				case "screen": Console.Write(Screen()); break;
 				case "background": Pause(true); break;
 				case "foreground": Pause(false); break;

@@ -39,11 +39,16 @@ public class GameplayFlowTests
 		Player.Wait(3);
 	}
 
-	/// <summary>The tabs' next button until the timer is pushed, then one second of its 3-2-1 (and the rest with wholeCountdown).</summary>
+	/// <summary>The tabs' next button (after board setup's help pages) until the timer is pushed, then one second of its 3-2-1 (and the rest with wholeCountdown).</summary>
 	static ABTimerScreen ToTimer(bool wholeCountdown = true)
 	{
-		for (int i = 0; i < 8 && Play.Find<ABTimerScreen>() == null; i++) { Play.Tap("NextButton"); Player.Wait(1); }
-		if (wholeCountdown) Player.Wait(2.5f);
+		for (int i = 0; i < 8 && Play.Find<ABTimerScreen>() == null; i++)
+		{
+			if (Play.Find<MissionTab_BoardSetup>() != null) { Play.Tap("ParrotNext"); Play.Tap("ParrotNext"); }
+			Play.Tap("NextButton");
+			Player.Wait(1);
+		}
+		if (wholeCountdown) Player.Wait(2.8f);
 		return Play.Find<ABTimerScreen>();
 	}
 
@@ -75,10 +80,11 @@ public class GameplayFlowTests
 	{
 		Gameplay(0, difficulty: 0, players: 3);
 		var timer = ToTimer(false);
-		Shows("text   TimerText: 2", "anim   Freeze: in=True", "fx     Foam paused, emitting", "image  BottomHourglass fill 1.00");
+		// the 3-2-1 starts when the page is shown, at the end of its transition
+		Shows("text   TimerText: 3", "anim   Freeze: in=True", "fx     Foam paused, emitting", "image  BottomHourglass fill 1.00");
 		Player.Wait(1);
-		Shows("text   TimerText: 1");
-		Player.Wait(1.5f);
+		Shows("text   TimerText: 2");
+		Player.Wait(2.5f);
 		Assert.Equal(ABTimerScreen.TimerState.counting, timer.TState);
 		Assert.DoesNotContain("TimerText", Play.Screen());
 		Assert.DoesNotContain("KrakenCompleteButton", Play.Screen());
@@ -210,6 +216,7 @@ public class GameplayFlowTests
 		var conditions = DataLayer.Session.GetCurrentMissionData().chapters[0].list[0].endConditions;
 		Shows("text   ActionsList: " + string.Join(" / ", conditions.Select(L)));
 		Play.Tap("CompletedButton");
+		Player.Tap("CompletedButton");   // a second tap while the page leaves
 		Player.Wait(2);
 		Shows("text   TabTitle: " + L("TAB_TITLE_6"));
 		Assert.Equal(1, DataLayer.Session.CurrentChapter);
@@ -316,6 +323,14 @@ public class GameplayFlowTests
 		Assert.Equal((1, 4), (DataLayer.Session.TheKingOfPirates.PlayerFame, DataLayer.Session.TheKingOfPirates.BlackBeardFame));
 		Shows("image  BlackbeardVoters1 fill 1.00");
 		Assert.DoesNotContain("PlayerVoters1", Play.Screen());
+		// surrendered, then a second run from the map: no fame carried over
+		ToTimer();
+		Play.Tap("SurrenderButton");
+		Play.Tap("SurrenderConfirmButton");
+		Player.Wait(4);
+		Gameplay((int)Missions.TheKingOfPirates, difficulty: 0, newRun: false);
+		Votes(1, 2);
+		Assert.Equal((1, 4), (DataLayer.Session.TheKingOfPirates.PlayerFame, DataLayer.Session.TheKingOfPirates.BlackBeardFame));
 		Votes(4, 3);   // 1 + 3 + 2 : 4 + 2, and easy gives the players 3: 9 : 6
 		Shows("text   ResultTitle: " + L("TAB_TITLE_8"), "anim   FameStars: fame=2");
 		Assert.Equal(3, Play.Find<ABEndMissionScreen>().ResultScore);
@@ -357,7 +372,7 @@ public class GameplayFlowTests
 		{
 			int time = handler.NextEventTiming();
 			handler.DisplayEvents(time, host);
-			shown.Add((time, host.transform.GetChild(host.transform.childCount - 1).name.Replace("(Clone)", "")));
+			shown.Add((time, host.transform.Cast<Transform>().Last().name.Replace("(Clone)", "")));
 		}
 		return shown;
 	}

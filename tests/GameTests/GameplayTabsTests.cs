@@ -15,7 +15,13 @@ public class GameplayTabsTests
 		foreach (var line in lines) Assert.True(screen.Contains(line), "not shown: " + line);
 	}
 
-	static void Next() { Play.Tap("NextButton"); Player.Wait(1); }
+	/// <summary>The next tab; on board setup, its parrot help pages first, as Next waits for them.</summary>
+	static void Next()
+	{
+		if (Play.Find<MissionTab_BoardSetup>() != null) { Play.Tap("ParrotNext"); Play.Tap("ParrotNext"); }
+		Play.Tap("NextButton");
+		Player.Wait(1);
+	}
 
 	/// <summary>Scene 2 of that mission and chapter, started from the menu as the briefing does.</summary>
 	static void Gameplay(int mission, int chapter)
@@ -44,10 +50,10 @@ public class GameplayTabsTests
 		Shows("text   Speed: 2", "image  LifePoint5 fill 1.00", "text   DamageHullCount: 1");
 		Assert.DoesNotContain("LifePoint6", Play.Screen());
 		Next();
-		Shows("text   ShipFrontName: " + L("CARD_NAME_Rock"), "text   ParrotHelp: " + L("MSN_BOARDSETUP_SHIPFRONT_R1"), "text   Quantity: 2");
+		Shows("text   ShipFrontName: " + L("CARD_NAME_Rock"), "text   ParrotHelp: " + L("MSN_BOARDSETUP_SHIPFRONT_R1"), "text   Quantity: 2", "button NextButton (disabled)");
 		Play.Tap("ParrotNext");
 		Play.Tap("ParrotNext");
-		Shows("text   ParrotHelp: " + L("MSN_BOARDSETUP_CARDSPLACEMENT_R1"));
+		Shows("text   ParrotHelp: " + L("MSN_BOARDSETUP_CARDSPLACEMENT_R1"), "button NextButton");
 		Play.Tap("ParrotPrevious");
 		Play.Tap("ParrotPrevious");
 		Shows("text   ParrotHelp: " + L("MSN_BOARDSETUP_SHIPFRONT_R1"));

@@ -163,7 +163,7 @@ public class MenuTests
 			DataLayer.Campaign.CurrentCampaignMissionEnded(0, 2, true, 3);
 			Play.Tap("OptionsButton");
 			Play.Tap("MusicButton");
-			Play.ToMenu(keepSave: true);
+			Play.ToMenu();
 			Assert.DoesNotContain("music_menu", Play.Screen());
 			Play.Tap("StartButton");
 			Player.Wait(3);
@@ -193,10 +193,12 @@ public class MenuTests
 		Play.Tap("TextureUp");
 		Assert.True(Shows("text   TimeScale: 2"));
 		Assert.True(Shows("text   FrameRate: 35"));
-		Assert.True(Shows("text   Resolution: 1920 / 1080"));
+		Assert.True(Shows("text   Resolution: 2560 / 1440"));
 		Assert.Equal(2f, Time.timeScale);
 		Assert.Equal(35, Application.targetFrameRate);
 		Assert.Equal(Math.Min(5, quality + 1), QualitySettings.Level);
+		Play.Tap("TextureDown");
+		Assert.Equal((Math.Min(5, quality + 1) - 1, 1), (QualitySettings.Level, QualitySettings.masterTextureLimit));
 		Play.Tap("TimescaleDown");
 		Assert.Equal(1f, Time.timeScale);
 		Play.NoErrors();
@@ -205,6 +207,10 @@ public class MenuTests
 	[Fact]
 	public void J22_TouchWidgets()
 	{
+		// before the map was opened, an island's RaycastMask reads its placeholder sprite
+		Play.ToMenu();
+		Assert.True(Player.Tap("Island0"));
+		Play.NoErrors();
 		Map(0, 1, 1);
 		Play.Tap("Island5");
 		Assert.True(Shows("toggle Island5 off (disabled)"));
@@ -223,10 +229,6 @@ public class MenuTests
 		Assert.Null(Play.Find<DeferredPopupClosureOverlay>());
 		Assert.True(Shows("button CreditsButton"));
 		Play.NoErrors();
-		var mask = (RaycastMask)UnityEngine.Object.FindObjectsOfType(typeof(RaycastMask))[0];
-		mask.GetComponent<Image>().sprite = new Sprite { texture = new Texture2D() };
-		Assert.False(Player.Tap(mask.name));
-		Assert.Contains("Mask texture not readable", Assert.Single(PlayerLoop.Errors));
 	}
 
 	static string Duration(MissionBriefingData brief, int difficulty, int players)

@@ -7,10 +7,10 @@ using Xunit;
 /// <summary>Starts the game in the player as a fresh run of the app, and drives it as a user would.</summary>
 public static class Play
 {
-	/// <summary>A new run of the app: game statics as at launch; keepSave keeps PlayerPrefs (the saved campaign and settings).</summary>
-	public static void Launch(bool keepSave = false)
+	/// <summary>A new run of the app: game statics as at launch; PlayerPrefs (the saved campaign and settings) read again from
+	/// PLAYERPREFS_FILE, empty without it.</summary>
+	public static void Launch()
 	{
-		if (!keepSave) PlayerPrefs.DeleteAll();
 		DataLayer.goToMenu = true;
 		DataLayer.goToEnding = false;
 		DataLayer.Campaign.currentCampaign = null;
@@ -20,9 +20,9 @@ public static class Play
 	}
 
 	/// <summary>Launches and waits through the splash into the main menu.</summary>
-	public static void ToMenu(bool keepSave = false)
+	public static void ToMenu()
 	{
-		Launch(keepSave);
+		Launch();
 		Player.Wait(7);
 	}
 

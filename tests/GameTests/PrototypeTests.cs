@@ -14,7 +14,7 @@ public class PrototypeTests
 	[Fact]
 	public void J20_PrototypeFlow()
 	{
-		Play.Launch();
+		Play.ToMenu();
 		Player.Open("Prototype/Root");
 		Play.Tap("Players3");
 		Assert.Equal(3, DataLayer.Instance.PlayerCount);

@@ -8,7 +8,7 @@ public class RulesTests
 {
 	static ABCampaign Campaign(params (int index, int score)[] records)
 	{
-		PlayerPrefs.DeleteAll();
+		PlayerPrefs.Reload();
 		DataLayer.goToEnding = false;
 		DataLayer.Campaign.NewCampaign();
 		foreach (var (index, score) in records) DataLayer.Campaign.currentCampaign.records[index] = score;
@@ -75,7 +75,7 @@ public class RulesTests
 	[Fact]
 	public void RequiredCardsMergePassagesAndPirateShipsIntoTheirGroups()
 	{
-		var mission = ScriptableObject.CreateInstance<MissionData>();
+		var mission = new MissionData();
 		CardConfiguration Card(CardsDeckEnum id) { return new CardConfiguration { cardId = id, quantity = 1 }; }
 		mission.chapters = new[] { new ChapterList(new Chapter
 		{
@@ -94,7 +94,7 @@ public class RulesTests
 	[Fact]
 	public void BriefingDurationFallsBackToTheFirstPlayerCountAndIsZeroWithoutData()
 	{
-		var brief = ScriptableObject.CreateInstance<MissionBriefingData>();
+		var brief = new MissionBriefingData();
 		Assert.Equal(0, brief.GetDuration(0, 2));
 		brief.durations = new[] { new MissionBriefingData.Difficulty { durations = new List<IntTuple> { new IntTuple { key = 2, val = 300 }, new IntTuple { key = 3, val = 360 } } } };
 		Assert.Equal(360, brief.GetDuration(0, 3));
