@@ -42,12 +42,7 @@ public class GameplayFlowTests
 	/// <summary>The tabs' next button (after board setup's help pages) until the timer is pushed, then one second of its 3-2-1 (and the rest with wholeCountdown).</summary>
 	static ABTimerScreen ToTimer(bool wholeCountdown = true)
 	{
-		for (int i = 0; i < 8 && Play.Find<ABTimerScreen>() == null; i++)
-		{
-			if (Play.Find<MissionTab_BoardSetup>() != null) { Play.Tap("ParrotNext"); Play.Tap("ParrotNext"); }
-			Play.Tap("NextButton");
-			Player.Wait(1);
-		}
+		for (int i = 0; i < 8 && Play.Find<ABTimerScreen>() == null; i++) Play.NextTab();
 		if (wholeCountdown) Player.Wait(2.8f);
 		return Play.Find<ABTimerScreen>();
 	}

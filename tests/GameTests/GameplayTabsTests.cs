@@ -15,13 +15,7 @@ public class GameplayTabsTests
 		foreach (var line in lines) Assert.True(screen.Contains(line), "not shown: " + line);
 	}
 
-	/// <summary>The next tab; on board setup, its parrot help pages first, as Next waits for them.</summary>
-	static void Next()
-	{
-		if (Play.Find<MissionTab_BoardSetup>() != null) { Play.Tap("ParrotNext"); Play.Tap("ParrotNext"); }
-		Play.Tap("NextButton");
-		Player.Wait(1);
-	}
+	static void Next() { Play.NextTab(); }
 
 	/// <summary>Scene 2 of that mission and chapter, started from the menu as the briefing does.</summary>
 	static void Gameplay(int mission, int chapter)

@@ -30,6 +30,14 @@ public static class Play
 
 	public static void Tap(string name) { Assert.True(Player.Tap(name), "tap " + name); }
 
+	/// <summary>The tabs' next button; on board setup, its parrot help pages first, as Next waits for them.</summary>
+	public static void NextTab()
+	{
+		if (Find<MissionTab_BoardSetup>() != null) { Tap("ParrotNext"); Tap("ParrotNext"); }
+		Tap("NextButton");
+		Player.Wait(1);
+	}
+
 	public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
 	/// <summary>No exception or error logged since the launch.</summary>
