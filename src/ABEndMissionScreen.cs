@@ -134,7 +134,7 @@ public class ABEndMissionScreen : ABMissionScreen
             custom_parameter.Add("mission_index", DataLayer.Campaign.CurrentMission() + 1);
             custom_parameter.Add("n_player", DataLayer.Instance.PlayerCount);
             custom_parameter.Add("difficulty", diff);
-            custom_parameter.Add("first_time", DataLayer.Campaign.currentCampaign.IsMissionPreviouslyCompleted(DataLayer.Campaign.CurrentMission()));
+            custom_parameter.Add("first_time", !DataLayer.Campaign.currentCampaign.IsMissionPreviouslyCompleted(DataLayer.Campaign.CurrentMission()));
 
             DataLayer.SendAnalitycsCustomEvent(missionFail, custom_parameter);
 

@@ -138,7 +138,7 @@ public class ABGameplaySharedGraphic : StackSharedGraphic
 					{"mission_index",DataLayer.Campaign.CurrentMission()+1},
 					{"n_player",DataLayer.Instance.PlayerCount},
 					{"difficulty",difficultyString},
-					{"first_time",DataLayer.Campaign.currentCampaign.IsMissionPreviouslyCompleted(DataLayer.Campaign.CurrentMission())}
+					{"first_time",!DataLayer.Campaign.currentCampaign.IsMissionPreviouslyCompleted(DataLayer.Campaign.CurrentMission())}
 				});
 				StartCoroutine(DelayedChangeScene (exitConfirmPopup));
 				if (timerRef) {

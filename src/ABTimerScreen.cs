@@ -442,7 +442,10 @@ public class ABTimerScreen : ABMissionScreen
 
     IEnumerator executeCountdown(float count)
     {
-        missionCustomBackground.StartCountdownAnimation();
+        if (missionCustomBackground != null && TState == TimerState.starting)
+        {
+            missionCustomBackground.StartCountdownAnimation();
+        }
 
         UnityEngine.Debug.Log("StartWave COUNTDOWN");
         remainingRoundTime = count;
@@ -500,7 +503,10 @@ public class ABTimerScreen : ABMissionScreen
                 AudioManager.PlayParallel("sfx_parrot_time");
                 finalWarningPanel.gameObject.SetActive(true);
 
-                missionCustomBackground.ManageAnimatorSpeed(1f);
+                if (missionCustomBackground != null)
+                {
+                    missionCustomBackground.ManageAnimatorSpeed(1f);
+                }
             }
 
             
@@ -730,7 +736,10 @@ public class ABTimerScreen : ABMissionScreen
     {
         if (stackManager.SharedGraphic != null)
         {
-            missionCustomBackground.ActivateFreezeAnimation();
+            if (missionCustomBackground != null)
+            {
+                missionCustomBackground.ActivateFreezeAnimation();
+            }
             stackManager.SharedGraphic.SetAnimatorStateToScreen(ABGameplaySharedGraphic.AnimatorScreen.ChapterEnd);
         }
         PushNextScreen();
@@ -745,7 +754,7 @@ public class ABTimerScreen : ABMissionScreen
 
         public bool DisplayEvents(int currentCount, ABTimerScreen eventsRoot) { return false; }
         public int NextEventTiming() { return 0; }
-        public bool HasMoreEvents() { return true; }
+        public bool HasMoreEvents() { return false; }
     }
 
     public void PrompKrakenConfirmPopup(Button myButton )
@@ -798,7 +807,10 @@ public class ABTimerScreen : ABMissionScreen
     {
         if( eventsHandler != null )
         {
-            remainingRoundTime = eventsHandler.NextEventTiming() + 12;
+            if (eventsHandler.HasMoreEvents())
+            {
+                remainingRoundTime = eventsHandler.NextEventTiming() + 12;
+            }
             b.interactable = eventsHandler.HasMoreEvents();
         }
     }

@@ -97,7 +97,10 @@ public class ABUserInputScreen : ABMissionScreen
             }
         }
 
-        stackManager.SharedGraphic.customBackground.DeactivateFreezeAnimation();
+        if (stackManager.SharedGraphic != null)
+        {
+            stackManager.SharedGraphic.customBackground.DeactivateFreezeAnimation();
+        }
 
         ResultScore = score;
         PositiveResult = cSuccessMissionResult;

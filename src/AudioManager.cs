@@ -237,6 +237,7 @@ public class AudioManager : MonoBehaviour {
 			if(!AudioManager.Instance.mappedSounds.ContainsKey(loopKey))
 			{
 				AudioSource src = _instance.GetFreeAudioSource();
+				src.volume = 1.0f;
 				src.loop = true;
 				src.clip = Resources.Load(_instance.resourcesRootFolder + "/" + folder + "/" + clipName) as AudioClip;
 				_instance.mappedSounds.Add(loopKey, src);
@@ -285,7 +286,7 @@ public class AudioManager : MonoBehaviour {
 	{
 		if(AudioManager.Instance.secMusicSource.clip == null || !_instance.secMusicSource.clip.name.Equals(clipName))
 		{
-			_instance.secMusicSource.clip = Resources.Load(_instance.resourcesRootFolder + "/Music/" + clipName) as AudioClip;
+			_instance.secMusicSource.clip = Resources.Load(_instance.resourcesRootFolder + "/" + folder + "/" + clipName) as AudioClip;
 		}
 
         if (AudioManager.Instance.isMusicOn) { 

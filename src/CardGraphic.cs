@@ -16,7 +16,7 @@ public class CardGraphic : MonoBehaviour
 
     public int Quantity
     {
-        get { return quantityLabel != null ? int.Parse(quantityLabel.text.Substring(1)) : -1; }
+        get { return quantityLabel != null ? (quantityLabel.text == "?" ? 99 : int.Parse(quantityLabel.text)) : -1; }
         set
         {
             if (quantityLabel != null)

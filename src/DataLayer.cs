@@ -776,8 +776,8 @@ public class DataLayer
 		
 		public static void SetCurrentMission(int missionIndex)
 		{
-			if (currentCampaign == null)
-				LoadCampaign(0);
+			if (currentCampaign == null && !LoadCampaign(0))
+				NewCampaign();
 
 			currentCampaign.currentMission = missionIndex;
 			SaveCurrentCampaign(0);

@@ -27,7 +27,7 @@ public class EventsHandlerClusterSequence : IMissionEventsHandler
     {          
         Debug.Log("EventsHandlerClusterSequence events starts at : " + eventsWindowOpening);        
 
-        suddenEventsTiming = new SuddenEventOccurrence[suddenEventsData.totalCount];
+        suddenEventsTiming = new SuddenEventOccurrence[Mathf.Min(suddenEventsData.totalCount, suddenEventsData.events.Length)];
 
         // make clusters
         Dictionary<int, List<EventsSequence.SuddenEvent>> clusters = new Dictionary<int, List<EventsSequence.SuddenEvent>>(); // full prepared events paired with cluster index
@@ -49,7 +49,7 @@ public class EventsHandlerClusterSequence : IMissionEventsHandler
         }
 
         System.Random rgen = new System.Random();
-        for (int i = 0; i < suddenEventsData.events.Length; i++)
+        for (int i = 0; i < suddenEventsTiming.Length; i++)
         {
             suddenEventsTiming[i] = new SuddenEventOccurrence();
 

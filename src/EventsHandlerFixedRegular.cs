@@ -16,7 +16,7 @@ public class EventsHandlerFixedRegular : IMissionEventsHandler {
     private SuddenEventBasicScreen suddenEventScreen;
 
     public void PrepareEvents(int eventsFullWindow, int eventsWindowOpening, EventsSequence suddenEventsData){        
-        suddenEventsTiming = new SuddenEventOccurrence[eventsFullWindow/suddenEventsData.minimumGap];
+        suddenEventsTiming = new SuddenEventOccurrence[Mathf.Min(eventsFullWindow/suddenEventsData.minimumGap, suddenEventsData.events.Length)];
 
         List<EventsSequence.SuddenEvent> randomEvents = new List<EventsSequence.SuddenEvent>();
 

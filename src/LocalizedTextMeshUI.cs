@@ -11,8 +11,13 @@ public class LocalizedTextMeshUI : TextMeshProUGUI {
 		if(Application.isPlaying)
 		{
 			text = LocalizationManager.LocalizedString(localizationKey);
-			LocalizationManager.Instance.LanguageUpdated += () => {UpdateLocalizedValue();};
+			LocalizationManager.Instance.LanguageUpdated += UpdateLocalizedValue;
 		}
+	}
+
+	protected override void OnDestroy () {
+		base.OnDestroy();
+		LocalizationManager.Instance.LanguageUpdated -= UpdateLocalizedValue;
 	}
 
 	public void UpdateLocalizedValue(){

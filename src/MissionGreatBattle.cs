@@ -72,6 +72,7 @@ public class MissionGreatBattle : CustomBackground
 
 	public override void StopAnimation(bool isPause)
 	{
+		StopAllCoroutines();
 		base.StopAnimation (isPause);
 		running = false;
 		playerShip.SetBool ("play", false);

@@ -101,6 +101,7 @@ public class MissionSiege : CustomBackground
 	public override void StopAnimation(bool isPause)
 	{
 		running = false;
+		StopAllCoroutines();
 		base.StopAnimation(isPause);
 		foreach(GreatShip g in greatShips )
 		{

@@ -40,6 +40,7 @@ public class OptimizationAndConsumption : MonoBehaviour {
         DontDestroyOnLoad(this.gameObject);
         if (istance == null)
         {
+            istance = this;
         }
         else
         {

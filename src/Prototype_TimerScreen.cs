@@ -162,7 +162,7 @@ public class Prototype_TimerScreen : BasicUIScreen
 	private void calculateFixedSuddenEvents()
 	{
 		ChapterEventsData eventData = chapterData.eventsData;
-		suddenEventsTiming = new SuddenEventOccurrence[(int)(chapterDifficultyData.gap / eventData.minimumGap)];
+		suddenEventsTiming = new SuddenEventOccurrence[Mathf.Min((int)(chapterDifficultyData.gap / eventData.minimumGap), eventData.suddenEvents.Length)];
 
 		//the logic here is to make an array with all events that have probability of 100% at the top (starting from 0 index) and after that randomize all other events that have probability <100.
 		System.Collections.Generic.List<ChapterEventsData.SuddenEvent> priorityEvents = new System.Collections.Generic.List<ChapterEventsData.SuddenEvent>();
@@ -324,7 +324,7 @@ public class Prototype_TimerScreen : BasicUIScreen
 		{
 			int min = count / 60;
 			timerText.text = string.Format("{0:D2}:{1:D2}", min, count - (min * 60) ); 
-			if (suddenEventsTiming != null && nextSuddenEvent < suddenEventsTiming.Length && count == suddenEventsTiming[nextSuddenEvent].occurrenceTime)
+			if (suddenEventsTiming != null && nextSuddenEvent < suddenEventsTiming.Length && count <= suddenEventsTiming[nextSuddenEvent].occurrenceTime)
 			{
 				showSuddenEvent(suddenEventsTiming[nextSuddenEvent]);
 				nextSuddenEvent++;

@@ -39,9 +39,10 @@ public class ShipDamageDescriptionGraphic : MonoBehaviour
 
             if (secondDamageDescriptionGraphic != null)
             {
-                if (value == 0)
+                if (value != 2)
                 {
-                    secondDamageDescriptionGraphic.Quantity = value;
+                    StopAllCoroutines();
+                    secondDamageDescriptionGraphic.Quantity = 0;
                 }
                 if (value == 2)
                 {

@@ -24,6 +24,9 @@ public class SuddenEventParametricScreen : SuddenEventBasicScreen
 
 	private void Start()
 	{
-		parametricText.text = parametricText.text.Replace("{0}", parameters);
+		if (parametricText != null)
+		{
+			parametricText.text = parametricText.text.Replace("{0}", parameters);
+		}
 	}
 }

@@ -193,7 +193,7 @@ public class TabPageControllerGraphic : MonoBehaviour
             LocalizationManager.LocalizedString("BRIEF_BTN_STARTSHORT") :
             LocalizationManager.LocalizedString("BRIEF_BTN_NEXT");
 
-        lastSectionReached = true;
+        lastSectionReached = (maxSelectable == tabCount);
 
         if(maxSelectable == tabCount)
         {

@@ -81,6 +81,7 @@ namespace UnityEngine.EventSystems
 	public class UIBehaviour : MonoBehaviour
 	{
 		protected virtual void Start() { }
+		protected virtual void OnDestroy() { }
 	}
 
 	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }

@@ -237,7 +237,6 @@ public class GameplayFlowTests
 	{
 		Gameplay(0, difficulty, chapter: 1, newRun: newRun);
 		ToTimer();
-		Play.Tap("NextEventButton");   // no events: 12 s to go
 		CompleteChapter();
 		Shows("text   InputDescription: " + L("loot"), "button DecreaseButton (disabled)", "toggle CheckToggle off", "text   InputDescription: " + L("hull"));
 		for (int i = 0; i < loot + 1; i++) Play.Tap("IncreaseButton#1");

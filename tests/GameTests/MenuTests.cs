@@ -148,6 +148,13 @@ public class MenuTests
 			Assert.Equal(map.values[1].list[map.keys.IndexOf(label.localizationKey)], label.text);
 		Assert.True(Shows("text   StartLabel: Gioca"));
 		Assert.True(Shows("text   MusicLabel: Musica"));
+		// a closed popup's labels are no longer updated
+		var credits = labels.First(l => l.localizationKey == "MENU_CREDITS");
+		Play.Tap("CloseOptions");
+		Player.Wait(1);
+		Play.Tap("LanguageButton");
+		Assert.True(Shows("text   StartLabel: Play"));
+		Assert.Equal("Riconoscimenti", credits.text);
 		Play.NoErrors();
 	}
 
@@ -201,6 +208,9 @@ public class MenuTests
 		Assert.Equal((Math.Min(5, quality + 1) - 1, 1), (QualitySettings.Level, QualitySettings.masterTextureLimit));
 		Play.Tap("TimescaleDown");
 		Assert.Equal(1f, Time.timeScale);
+		// scene 0's root loaded again: the overlay kept from the first stays the only one
+		Player.Open("Scenes/PerformanceOverlay");
+		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(OptimizationAndConsumption)));
 		Play.NoErrors();
 	}
 

@@ -62,6 +62,22 @@ public class PrototypeTests
 		Play.Tap("BackToMenu");
 		Player.Wait(1);
 		Sees("MenuTitle");
+
+		// at time x60 (the overlay) a frame is 3 s of the chapter: an event whose second is stepped over still shows
+		Player.Open("Prototype/Root");
+		Play.Tap("PlaySkullIsland");
+		Player.Wait(1);
+		Play.Tap("NextScreen");
+		Player.Wait(1);
+		for (int i = 0; i < 59; i++) Play.Tap("TimescaleUp");
+		Play.Tap("NextScreen");
+		int shown = 0;
+		for (int i = 0; i < 40 && Play.Find<Prototype_TimerScreen>() != null; i++)
+		{
+			shown = System.Math.Max(shown, Object.FindObjectsOfType(typeof(SuddenEventBasicScreen)).Length);
+			Player.Wait(0.05f);
+		}
+		Assert.Equal(2, shown);
 		Play.NoErrors();
 	}
 }
