@@ -71,7 +71,7 @@ public class GameplayFlowTests
 	}
 
 	[Fact]
-	public void J9_ChapterTimer()
+	public void ChapterTimer()
 	{
 		Gameplay(0, difficulty: 0, players: 3);
 		var timer = ToTimer(false);
@@ -100,7 +100,7 @@ public class GameplayFlowTests
 	}
 
 	[Fact]
-	public void J10_SuddenEvents()
+	public void SuddenEvents()
 	{
 		Gameplay(1, chapter: 1);   // fixed occurrence: a merchant, a parametric and a basic event 50 s apart from 160 s
 		ToTimer();
@@ -134,7 +134,7 @@ public class GameplayFlowTests
 	}
 
 	[Fact]
-	public void J11_PauseAndBackground()
+	public void PauseAndBackground()
 	{
 		Gameplay(0);
 		var timer = ToTimer();
@@ -158,7 +158,7 @@ public class GameplayFlowTests
 	}
 
 	[Fact]
-	public void J12_SurrenderAndSunk()
+	public void SurrenderAndSunk()
 	{
 		Gameplay(0);
 		var timer = ToTimer();
@@ -187,7 +187,7 @@ public class GameplayFlowTests
 	}
 
 	[Fact]
-	public void J13_KrakenEarlyEnd()
+	public void KrakenEarlyEnd()
 	{
 		Gameplay((int)Missions.TheKraken);
 		ToTimer();
@@ -203,7 +203,7 @@ public class GameplayFlowTests
 	}
 
 	[Fact]
-	public void J14_ChapterEnd()
+	public void ChapterEnd()
 	{
 		Gameplay(0);
 		ToTimer();
@@ -251,7 +251,7 @@ public class GameplayFlowTests
 	}
 
 	[Fact]
-	public void J15_EndInputsAndScore()
+	public void EndInputsAndScore()
 	{
 		var end = EndInputs(1, 2, true, 3);   // medium: hull 2 by default
 		Assert.Equal(2 * 10 + 1 + 3 * 5, end.ResultScore);
@@ -264,7 +264,7 @@ public class GameplayFlowTests
 	}
 
 	[Fact]
-	public void J16_MissionEnd()
+	public void MissionEnd()
 	{
 		EndInputs(0, 3, true, 2);   // easy: 30 + 1 + 10 = 41, past the first threshold (32, 57)
 		Player.Wait(2);
@@ -310,7 +310,7 @@ public class GameplayFlowTests
 	}
 
 	[Fact]
-	public void J17_KingOfPiratesVotes()
+	public void KingOfPiratesVotes()
 	{
 		Gameplay((int)Missions.TheKingOfPirates, difficulty: 0);
 		Votes(1, 2);   // fame 1 : 2 + 2

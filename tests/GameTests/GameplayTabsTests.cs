@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Scene 2's chapter tabs and the card info popup (issue 5: J7, J8).</summary>
+/// <summary>Scene 2's chapter tabs and the card info popup.</summary>
 public class GameplayTabsTests
 {
 	static string L(string key) { return LocalizationManager.LocalizedString(key); }
@@ -28,7 +28,7 @@ public class GameplayTabsTests
 	}
 
 	[Fact]
-	public void J7_ChapterTabs()
+	public void ChapterTabs()
 	{
 		Play.ToMenu();
 		Play.Tap("StartButton");
@@ -94,7 +94,7 @@ public class GameplayTabsTests
 	}
 
 	[Fact]
-	public void J8_CardInfo()
+	public void CardInfo()
 	{
 		Gameplay(7, 0);
 		Next();

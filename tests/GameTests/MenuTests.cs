@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Start of the game, main menu, campaign map, options and the mission briefing (issues 3 and 4).</summary>
+/// <summary>Start of the game, main menu, campaign map, options and the mission briefing.</summary>
 public class MenuTests
 {
 	static bool Shows(string line) { return Play.Screen().Split('\n').Any(l => l.TrimEnd() == line); }
@@ -21,7 +21,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J1_SplashThenMenu()
+	public void SplashThenMenu()
 	{
 		Play.Launch();
 		Player.Wait(6);
@@ -42,7 +42,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J2_MapShowsCampaign()
+	public void MapShowsCampaign()
 	{
 		Map(0, 1, 3, 1, 2, 2);
 		Assert.True(Shows("text   ScoreLabel: 16%"));
@@ -58,7 +58,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_OptionsCreditsAndAudio()
+	public void OptionsCreditsAndAudio()
 	{
 		Play.ToMenu();
 		Play.Tap("OptionsButton");
@@ -95,7 +95,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J4_ResetProgress()
+	public void ResetProgress()
 	{
 		Map(0, 0, 2);
 		Assert.True(Shows("text   ScoreLabel: 4%"));
@@ -120,7 +120,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J5_Links()
+	public void Links()
 	{
 		Play.ToMenu();
 		var log = new StringWriter();
@@ -136,7 +136,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J18_Language()
+	public void Language()
 	{
 		Play.ToMenu();
 		Play.Tap("OptionsButton");
@@ -159,7 +159,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J19_CampaignKeptAcrossRuns()
+	public void CampaignKeptAcrossRuns()
 	{
 		var file = Path.Combine(Path.GetTempPath(), "menu_j19_prefs.json");
 		File.Delete(file);
@@ -189,7 +189,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J21_PerformanceOverlay()
+	public void PerformanceOverlay()
 	{
 		Play.ToMenu();
 		Assert.NotNull(Play.Find<OptimizationAndConsumption>());
@@ -215,7 +215,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J22_TouchWidgets()
+	public void TouchWidgets()
 	{
 		// before the map was opened, an island's RaycastMask reads its placeholder sprite
 		Play.ToMenu();
@@ -248,7 +248,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J6_MissionBriefing()
+	public void MissionBriefing()
 	{
 		Map(0, 1, 3);
 		var brief = Resources.Load<MissionBriefingData>("ScriptableObjects/_Missions/brief_0");

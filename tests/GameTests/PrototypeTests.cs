@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The prototype flow on its page stack, run on its ChapterData assets (issue 7).</summary>
+/// <summary>The prototype flow on its page stack, run on its ChapterData assets.</summary>
 public class PrototypeTests
 {
 	static void Sees(params string[] parts)
@@ -12,7 +12,7 @@ public class PrototypeTests
 	}
 
 	[Fact]
-	public void J20_PrototypeFlow()
+	public void PrototypeFlow()
 	{
 		Play.ToMenu();
 		Player.Open("Prototype/Root");
