@@ -19,7 +19,7 @@ public class ABChapterEndScreen : ABMissionScreen {
         set {
             // Ignored when no shared graphic exists.
             if ( stackManager.SharedGraphic != null ) {
-                (stackManager.SharedGraphic as ABGameplaySharedGraphic).SetCurrentSunkButtonCallback(value);
+                stackManager.SharedGraphic.SetCurrentSunkButtonCallback(value);
             }
         }
     }
@@ -39,8 +39,8 @@ public class ABChapterEndScreen : ABMissionScreen {
     protected override void PopulateUI() {
         StringBuilder sb = new StringBuilder ();
 
-        (stackManager.SharedGraphic as ABGameplaySharedGraphic).goalAnimator.ResetTrigger ( "in" );
-        (stackManager.SharedGraphic as ABGameplaySharedGraphic).goalAnimator.SetTrigger ( "out" );
+        stackManager.SharedGraphic.goalAnimator.ResetTrigger ( "in" );
+        stackManager.SharedGraphic.goalAnimator.SetTrigger ( "out" );
 
         foreach ( string goal in MissionData.chapters[DataLayer.Instance.Difficulty].list[DataLayer.Session.CurrentChapter].endConditions ) {
             sb.Append (LocalizationManager.LocalizedString(goal));
@@ -69,7 +69,7 @@ public class ABChapterEndScreen : ABMissionScreen {
         SunkCallback = OnMissionFailed;
         PositiveResult = false;
         PushNextScreen();
-        (stackManager.SharedGraphic as ABGameplaySharedGraphic).SetAnimatorStateToScreen(ABGameplaySharedGraphic.AnimatorScreen.Sinked);
+        stackManager.SharedGraphic.SetAnimatorStateToScreen(ABGameplaySharedGraphic.AnimatorScreen.Sinked);
     }
 
 }

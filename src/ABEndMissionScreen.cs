@@ -76,7 +76,7 @@ public class ABEndMissionScreen : ABMissionScreen
         {
             scoreScreen.fameResult = CalculateFame();
 
-            bool newScore = DataLayer.Campaign.CurrentCampaignMissionEnded(DataLayer.Session.CurrentMissionId, (int)DataLayer.Instance.Difficulty,
+            bool newScore = DataLayer.Campaign.CurrentCampaignMissionEnded(DataLayer.Session.CurrentMissionId, DataLayer.Instance.Difficulty,
                 PositiveResult,scoreScreen.fameResult+1);
 
 
@@ -87,7 +87,7 @@ public class ABEndMissionScreen : ABMissionScreen
             AudioManager.PlayParallel("sfx_mission complete", "Sound");
             string diff = string.Empty;
 
-            switch ((int)DataLayer.Instance.Difficulty)
+            switch (DataLayer.Instance.Difficulty)
             {
                 case 0:
                     diff = "Easy";
@@ -115,7 +115,7 @@ public class ABEndMissionScreen : ABMissionScreen
         {
             string diff = string.Empty;
 
-            switch ((int)DataLayer.Instance.Difficulty)
+            switch (DataLayer.Instance.Difficulty)
             {
                 case 0:
                     diff = "Easy";
@@ -143,7 +143,7 @@ public class ABEndMissionScreen : ABMissionScreen
 
         if (stackManager.SharedGraphic != null)
         {
-            ABGameplaySharedGraphic sg = (ABGameplaySharedGraphic)stackManager.SharedGraphic;
+            ABGameplaySharedGraphic sg = stackManager.SharedGraphic;
 
             sg.ActivateEventAnimation();
             sg.SetAnimatorStateToScreen(ABGameplaySharedGraphic.AnimatorScreen.MissionEnd);
@@ -152,7 +152,7 @@ public class ABEndMissionScreen : ABMissionScreen
 
     public int CalculateFame()
     {
-        FameThresholds thresholds = this.MissionData.fameBounds[(int)DataLayer.Instance.Difficulty];
+        FameThresholds thresholds = this.MissionData.fameBounds[DataLayer.Instance.Difficulty];
         int[] fameThr = thresholds.thresholds;
 
         int counter = 0;

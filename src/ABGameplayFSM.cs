@@ -79,8 +79,8 @@ public class ABGameplayFSM : MonoBehaviour
 		background.localPosition = Vector3.zero;
 
 		customBackground = background.GetComponent<CustomBackground>();
-		customBackground.freezeAnimation = ((ABGameplaySharedGraphic)gameplayUI.mainStack.SharedGraphic).freezeGameObject;
-		customBackground.freezePauseAnimation = ((ABGameplaySharedGraphic)gameplayUI.mainStack.SharedGraphic).freezePauseGameObject;
+		customBackground.freezeAnimation = gameplayUI.mainStack.SharedGraphic.freezeGameObject;
+		customBackground.freezePauseAnimation = gameplayUI.mainStack.SharedGraphic.freezePauseGameObject;
 		
 		currentScreenId = ABScreenId.None;
 		currentScreenInstance = null;
@@ -210,7 +210,7 @@ public class ABGameplayFSM : MonoBehaviour
 				positiveFlow = customChapterEndScreen.PositiveResult;
 				missionScore = customChapterEndScreen.TotalScore;		
 
-				((ABGameplaySharedGraphic)gameplayUI.mainStack.SharedGraphic).SetAnimatorStateToScreen(ABGameplaySharedGraphic.AnimatorScreen.MissionEnd);
+				gameplayUI.mainStack.SharedGraphic.SetAnimatorStateToScreen(ABGameplaySharedGraphic.AnimatorScreen.MissionEnd);
 				customBackground.DeactivateFreezeAnimation();
 			
 				currentScreenId = ABScreenId.MissionEndPage;

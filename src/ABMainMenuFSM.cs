@@ -202,7 +202,7 @@ public class ABMainMenuFSM : MonoBehaviour
 			TimeSpan difference = DateTime.UtcNow - lastTimeCoiVisited;
 			Debug.Log(difference.Days);
 
-			if (((TimeSpan)(DateTime.UtcNow - lastTimeCoiVisited)).Days >= 1)
+			if ((DateTime.UtcNow - lastTimeCoiVisited).Days >= 1)
 			{
 				newsUiGo.SetActive(isNewsAvailable);
 				LastTimeSawNews = DateTime.UtcNow.ToString();

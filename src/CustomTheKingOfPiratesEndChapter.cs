@@ -35,7 +35,7 @@ public class CustomTheKingOfPiratesEndChapter : ABMissionScreen {
         inputsConfigs[0].valueBounds.max = 21;
         inputsConfigs[1].valueBounds.max = 21;
         for ( int i = 0; i < inputsConfigs.Length; i++ ) {
-            RectTransform inputSlotInstance = (RectTransform)Instantiate(inputSlotRef);
+            RectTransform inputSlotInstance = Instantiate(inputSlotRef);
             inputSlotInstance.SetParent(contents);
             inputSlotInstance.localScale = Vector3.one;
             inputSlotInstance.localPosition = new Vector3(0.0f, 0, 0);
@@ -55,22 +55,22 @@ public class CustomTheKingOfPiratesEndChapter : ABMissionScreen {
         // Each side lights voter groups 0, 1 and 2 once its fame passes 3, 6 and 9, so fame 7
         // lights groups 0 and 1. This method only activates groups and never turns any off.
         if ( DataLayer.Session.TheKingOfPirates.PlayerFame > 3 ) {
-            ((stackManager.SharedGraphic as ABGameplaySharedGraphic).customBackground as MissionPirateKing).ActivateVoters(true, 0);
+            (stackManager.SharedGraphic.customBackground as MissionPirateKing).ActivateVoters(true, 0);
         }
         if ( DataLayer.Session.TheKingOfPirates.PlayerFame > 6 ) {
-            ((stackManager.SharedGraphic as ABGameplaySharedGraphic).customBackground as MissionPirateKing).ActivateVoters(true, 1);
+            (stackManager.SharedGraphic.customBackground as MissionPirateKing).ActivateVoters(true, 1);
         }
         if ( DataLayer.Session.TheKingOfPirates.PlayerFame > 9 ) {
-            ((stackManager.SharedGraphic as ABGameplaySharedGraphic).customBackground as MissionPirateKing).ActivateVoters(true, 2);
+            (stackManager.SharedGraphic.customBackground as MissionPirateKing).ActivateVoters(true, 2);
         }
         if ( DataLayer.Session.TheKingOfPirates.BlackBeardFame > 3 ) {
-            ((stackManager.SharedGraphic as ABGameplaySharedGraphic).customBackground as MissionPirateKing).ActivateVoters(false, 0);
+            (stackManager.SharedGraphic.customBackground as MissionPirateKing).ActivateVoters(false, 0);
         }
         if ( DataLayer.Session.TheKingOfPirates.BlackBeardFame > 6 ) {
-            ((stackManager.SharedGraphic as ABGameplaySharedGraphic).customBackground as MissionPirateKing).ActivateVoters(false, 1);
+            (stackManager.SharedGraphic.customBackground as MissionPirateKing).ActivateVoters(false, 1);
         }
         if ( DataLayer.Session.TheKingOfPirates.BlackBeardFame > 9 ) {
-            ((stackManager.SharedGraphic as ABGameplaySharedGraphic).customBackground as MissionPirateKing).ActivateVoters(false, 2);
+            (stackManager.SharedGraphic.customBackground as MissionPirateKing).ActivateVoters(false, 2);
         }
     }
 
@@ -154,9 +154,9 @@ public class CustomTheKingOfPiratesEndChapter : ABMissionScreen {
             DataLayer.Session.TheKingOfPirates.PlayersVotes = 0;
             DataLayer.Session.TheKingOfPirates.BlackBeardVotes = 0;
             if ( PositiveResult ) {
-                (stackManager.SharedGraphic as ABGameplaySharedGraphic).SetAnimatorStateToScreen(ABGameplaySharedGraphic.AnimatorScreen.MissionEnd);
+                stackManager.SharedGraphic.SetAnimatorStateToScreen(ABGameplaySharedGraphic.AnimatorScreen.MissionEnd);
             } else {
-                (stackManager.SharedGraphic as ABGameplaySharedGraphic).SetAnimatorStateToScreen(ABGameplaySharedGraphic.AnimatorScreen.Sinked);
+                stackManager.SharedGraphic.SetAnimatorStateToScreen(ABGameplaySharedGraphic.AnimatorScreen.Sinked);
             }
         }
 

@@ -43,8 +43,8 @@ public class EventsHandlerReleaseTheKraken : EventsHandlerClusterSequence {
         base.PrepareEvents(eventsFullWindow, eventsWindowOpening, suddenEventsData);
 
         // each destination can be used only once, threrefore need to remove it upon being set up
-        List<string> freeDestinations = new List<string>((IEnumerable<string>)Enum.GetNames(typeof(CardinalDirections)));
-        List<string> freeTentacles = new List<string>((IEnumerable<string>)Enum.GetNames(typeof(CardinalDirections)));
+        List<string> freeDestinations = new List<string>(Enum.GetNames(typeof(CardinalDirections)));
+        List<string> freeTentacles = new List<string>(Enum.GetNames(typeof(CardinalDirections)));
         System.Random rgen = new System.Random();
         for (int i = 0; i < suddenEventsTiming.Length; i++)
         {

@@ -35,7 +35,7 @@ public class MissionScreen : BasicUIScreen
 
                 Debug.Log("<color='cyan'>USING missionInfo.chapterData </color>" + chapterData.name);
 
-                nextScreen.chapterData = (ChapterData)Instantiate(chapterData);
+                nextScreen.chapterData = Instantiate(chapterData);
 
                 string fixedText = chapterData.missionObjectives;
                 fixedText = fixedText.Replace(" *", "\n*");

@@ -162,7 +162,7 @@ public class Prototype_TimerScreen : BasicUIScreen
 	private void calculateFixedSuddenEvents()
 	{
 		ChapterEventsData eventData = chapterData.eventsData;
-		suddenEventsTiming = new SuddenEventOccurrence[Mathf.Min((int)(chapterDifficultyData.gap / eventData.minimumGap), eventData.suddenEvents.Length)];
+		suddenEventsTiming = new SuddenEventOccurrence[Mathf.Min(chapterDifficultyData.gap / eventData.minimumGap, eventData.suddenEvents.Length)];
 
 		//the logic here is to make an array with all events that have probability of 100% at the top (starting from 0 index) and after that randomize all other events that have probability <100.
 		System.Collections.Generic.List<ChapterEventsData.SuddenEvent> priorityEvents = new System.Collections.Generic.List<ChapterEventsData.SuddenEvent>();
@@ -210,7 +210,7 @@ public class Prototype_TimerScreen : BasicUIScreen
 	{
 		ChapterEventsData eventData = chapterData.eventsData;
 
-		suddenEventsTiming = new SuddenEventOccurrence[(int)(chapterDifficultyData.gap / eventData.minimumGap)];
+		suddenEventsTiming = new SuddenEventOccurrence[chapterDifficultyData.gap / eventData.minimumGap];
 
 		// calculate probability thresholds
 		

@@ -14,7 +14,7 @@ public class SuddenEventBasicScreen : MonoBehaviour {
 
 	public virtual void Initialize(string parameters, ABTimerScreen parent)
 	{
-		((ABGameplaySharedGraphic)parent.stackManager.SharedGraphic).ActivateEventAnimation();
+		parent.stackManager.SharedGraphic.ActivateEventAnimation();
 
 		this.parent = parent;
 

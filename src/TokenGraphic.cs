@@ -14,7 +14,7 @@ public class TokenGraphic : CardGraphic {
     public override void LoadData (CardsDeckEnum cardId, int cardQuantity) {
         base.LoadData(cardId, cardQuantity);
 
-        RectTransform tokenRt = (RectTransform)Instantiate(DataLayer.GraphicResources.GetPrefabRef_Token(cardId));
+        RectTransform tokenRt = Instantiate(DataLayer.GraphicResources.GetPrefabRef_Token(cardId));
         tokenRt.SetParent(tokenRoot.parent);
         tokenRt.localPosition = Vector3.zero;
 

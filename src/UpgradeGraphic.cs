@@ -13,7 +13,7 @@ public class UpgradeGraphic : CardGraphic {
     public override void LoadData (CardsDeckEnum cardId, int cardQuantity) {
         base.LoadData(cardId, cardQuantity);
 
-        RectTransform upgradeRt = (RectTransform)Instantiate(DataLayer.GraphicResources.GetPrefabRef_Upgrade(cardId));
+        RectTransform upgradeRt = Instantiate(DataLayer.GraphicResources.GetPrefabRef_Upgrade(cardId));
 
         // Replaces targetGraphics with every Image in the new instance, inactive ones included, so
         // the loop below paints the instance rather than the images set before.
