@@ -89,13 +89,13 @@ public class ABEndMissionScreen : ABMissionScreen
 
             switch (DataLayer.Instance.Difficulty)
             {
-                case 0:
+                case DifficultyManager.EASY:
                     diff = "Easy";
                     break;
-                case 1:
+                case DifficultyManager.MEDIUM:
                     diff = "Normal";
                     break;
-                case 2:
+                case DifficultyManager.HARD:
                     diff = "Hell";
                     break;
             }
@@ -117,13 +117,13 @@ public class ABEndMissionScreen : ABMissionScreen
 
             switch (DataLayer.Instance.Difficulty)
             {
-                case 0:
+                case DifficultyManager.EASY:
                     diff = "Easy";
                     break;
-                case 1:
+                case DifficultyManager.MEDIUM:
                     diff = "Normal";
                     break;
-                case 2:
+                case DifficultyManager.HARD:
                     diff = "Hell";
                     break;
             }
@@ -175,7 +175,7 @@ public class ABEndMissionScreen : ABMissionScreen
             CardDescriptionPopup p = DataLayer.GraphicResources.InstantiateUnlockedUpgradePopup(rect, this.MissionData.rewardUpgrade);
             p.ButtonPressed += delegate (int buttonId)
             {
-                SceneManager.LoadScene(1);
+                SceneManager.LoadScene((int)ABScenes.MainMenu);
                 return;
             };
         }
@@ -192,6 +192,6 @@ public class ABEndMissionScreen : ABMissionScreen
         yield return new WaitForSeconds(1.0f);
         GetComponent<Animator>().SetBool("ShowScreen", false);
         yield return new WaitForSeconds(3);
-        yield return SceneManager.LoadSceneAsync(1);
+        yield return SceneManager.LoadSceneAsync((int)ABScenes.MainMenu);
     }
 }

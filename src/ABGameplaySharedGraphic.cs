@@ -153,7 +153,7 @@ public class ABGameplaySharedGraphic : StackSharedGraphic
 	{
 		surrenderPopup.popupAnimator.SetBool ("ShowScreen", false);
 		yield return new WaitForSeconds (3);
-		yield return SceneManager.LoadSceneAsync (1);
+		yield return SceneManager.LoadSceneAsync ((int)ABScenes.MainMenu);
 	}
 
 	public void PromptSinkedConfirmPopup() {

@@ -539,6 +539,6 @@ public class ABMainMenuFSM : MonoBehaviour
 	{
 		yield return new WaitForSeconds(2);
 
-		SceneManager.LoadScene(2);
+		SceneManager.LoadScene((int)ABScenes.Gameplay);
 	}
 }

@@ -466,7 +466,7 @@ public class ABTimerScreen : ABMissionScreen
 
         countdownDone();
 
-        if(DataLayer.Session.CurrentMissionId == 7)
+        if(DataLayer.Session.CurrentMissionId == (int)Missions.TheKraken)
         {
             krakenCompleteButton.gameObject.SetActive(true);
         }

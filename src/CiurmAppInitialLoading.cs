@@ -47,10 +47,10 @@ public class CiurmAppInitialLoading : MonoBehaviour
 		
 		eventSystemGameObject.SetActive(false);
 		
-		yield return SceneManager.LoadSceneAsync(1, LoadSceneMode.Additive);
+		yield return SceneManager.LoadSceneAsync((int)ABScenes.MainMenu, LoadSceneMode.Additive);
 		loadingAnimator.SetBool("loading", false);
 		
-		SceneManager.UnloadScene(0);
+		SceneManager.UnloadScene((int)ABScenes.Init);
 	}
 	
 	public void SkipSplashScreen()

@@ -40,7 +40,7 @@ public class DataLayer
 
 	public int Difficulty
 	{
-		get { return PlayerPrefs.GetInt( ciurmappData_difficulty, 1 ); }
+		get { return PlayerPrefs.GetInt( ciurmappData_difficulty, DifficultyManager.MEDIUM ); }
 		set { PlayerPrefs.SetInt( ciurmappData_difficulty, value ); }
 	}
 
@@ -661,7 +661,7 @@ public class DataLayer
 			DataLayer.Session.CurrentMissionId = missionIndex;
 			DataLayer.Session.CurrentChapter = 0;
 			
-			if( missionIndex == 8 )
+			if( missionIndex == (int)Missions.TheKingOfPirates )
 			{
 				TheKingOfPirates.BlackBeardVotes = 0;
 				TheKingOfPirates.PlayersVotes = 0;

@@ -21,10 +21,10 @@ public class EventsHandlerReleaseTheKraken : EventsHandlerClusterSequence {
         if (playerNum == 3)
         {
             int gapToIntr = 8;
-            if (difficulty == 0)
+            if (difficulty == DifficultyManager.EASY)
             {
                 gapToIntr = 10;
-            } else if(difficulty == 2)
+            } else if(difficulty == DifficultyManager.HARD)
             {
                 gapToIntr = 6;
             }

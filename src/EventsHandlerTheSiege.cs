@@ -16,10 +16,10 @@ public class EventsHandlerTheSiege : EventsHandlerClusterSequence {
         {
             // 65 - presumbaly laod is gradual, therefore in our cluster timing all loads are displayed as one
             int gapToIntr = 65;
-            if (difficulty == 0)
+            if (difficulty == DifficultyManager.EASY)
             {
                 gapToIntr = 70;
-            } else if(difficulty == 2)
+            } else if(difficulty == DifficultyManager.HARD)
             {
                 gapToIntr = 58;
             }

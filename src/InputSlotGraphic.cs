@@ -77,7 +77,7 @@ public class InputSlotGraphic : MonoBehaviour
         }
         else
         {
-            if (DataLayer.Session.CurrentMissionId != 8)
+            if (DataLayer.Session.CurrentMissionId != (int)Missions.TheKingOfPirates)
             {
                 iRect = DataLayer.GraphicResources
                     .InstantiateInputConfiguration(DataLayer.GraphicResources.InputConfiguration.Range);

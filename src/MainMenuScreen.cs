@@ -50,7 +50,7 @@ public class MainMenuScreen : BasicUIScreen
     IEnumerator loadGameplay(int mission, MissionBriefingPopup popup)
     {
         yield return new WaitForSeconds(2f);
-        SceneManager.LoadScene(2);
+        SceneManager.LoadScene((int)ABScenes.Gameplay);
     }
 
 
