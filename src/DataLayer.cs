@@ -139,17 +139,13 @@ public class DataLayer
         
         public static float MoveAnimationAnchoredPos(int posX34 = -136, int posX916 = -474)
         {
-            float posX;
-
             // in that range we want to lerp posx
             float currentResoultion = (float)Screen.width / (float)Screen.height;
 			float lerp4x3 = 4.0f/3.0f;
 			float lerp16x9 = 16.0f/9.0f;
 
             float fLerp = Mathf.InverseLerp( lerp4x3, lerp16x9, currentResoultion );
-            posX = Mathf.Lerp(posX34, posX916, fLerp);
-
-            return posX;
+            return Mathf.Lerp(posX34, posX916, fLerp);
         }
 
         /// <summary>
@@ -412,9 +408,7 @@ public class DataLayer
 		public static RectTransform InstantiateMissionBackground( int missionIndex )
 		{
 			var rParent = Resources.Load<RectTransform>( "Prefabs/Missions/Backgrounds/MissionBackground_" + missionIndex );
-			var rResource = UnityEngine.Object.Instantiate<RectTransform>( rParent );
-
-			return rResource;
+			return UnityEngine.Object.Instantiate<RectTransform>( rParent );
 		}
 
 		/// <summary>
@@ -651,9 +645,7 @@ public class DataLayer
 
 		public static MissionData GetCurrentMissionData()
 		{
-			var mission = Resources.Load< MissionData >( "ScriptableObjects/_Missions/Mission_" + DataLayer.Session.CurrentMissionId );
-
-			return mission;
+			return Resources.Load< MissionData >( "ScriptableObjects/_Missions/Mission_" + DataLayer.Session.CurrentMissionId );
 		}
 
 		public static void StartMission( int missionIndex )
@@ -738,8 +730,7 @@ public class DataLayer
 					formatter.Serialize(stream, currentCampaign);
 					stream.Flush();
 					stream.Position = 0;
-					string st = Convert.ToBase64String(stream.ToArray());
-					PlayerPrefs.SetString( currentCampaingKey, st );
+					PlayerPrefs.SetString( currentCampaingKey, Convert.ToBase64String(stream.ToArray()) );
 				}
 			}
 		}

@@ -129,8 +129,6 @@ public class OptimizationAndConsumption : MonoBehaviour {
     {
         string path = @"/sys/class/power_supply/battery/current_now";
         string batteryNow = File.ReadAllText(path);
-        int batteryCurrentValue = int.Parse(batteryNow);
-
-        return batteryCurrentValue;
+        return int.Parse(batteryNow);
     }
 }
