@@ -76,11 +76,11 @@ public class ABEndMissionScreen : ABMissionScreen
         {
             scoreScreen.fameResult = CalculateFame();
 
-            bool newScore = DataLayer.Campaign.CurrentCampaignMissionEnded(DataLayer.Session.CurrentMissionId, DataLayer.Instance.Difficulty,
+            bool isNewRecord = DataLayer.Campaign.CurrentCampaignMissionEnded(DataLayer.Session.CurrentMissionId, DataLayer.Instance.Difficulty,
                 PositiveResult,scoreScreen.fameResult+1);
 
 
-            scoreScreen.IsRecord = newScore;
+            scoreScreen.IsRecord = isNewRecord;
 
             scoreScreen.InitializeSection();
 

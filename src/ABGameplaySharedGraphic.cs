@@ -158,19 +158,19 @@ public class ABGameplaySharedGraphic : StackSharedGraphic
 
 	public void PromptSinkedConfirmPopup() {
 		ABTimerScreen timerRef = FindObjectOfType<ABTimerScreen> ();
-		GenericPopup exitConfirmPopup = DataLayer.GraphicResources.InstantiateBinaryPopup (
+		GenericPopup sinkConfirmPopup = DataLayer.GraphicResources.InstantiateBinaryPopup (
 			rootRect,
 			LocalizationManager.LocalizedString("SINKED_PROMPT_TITLE"),
 			LocalizationManager.LocalizedString("SINKED_PROMPT_DESCRIPTION"),
 			LocalizationManager.LocalizedString("SINKED_PROMPT_CANCEL"),
 			LocalizationManager.LocalizedString("SINKED_PROMPT_CONFIRM"));
-		exitConfirmPopup.DisplayBackground = false;
-		exitConfirmPopup.ButtonPressed += (int buttonId) => {
+		sinkConfirmPopup.DisplayBackground = false;
+		sinkConfirmPopup.ButtonPressed += (int buttonId) => {
 			if (buttonId == 0) {
-				exitConfirmPopup.Dispose ();
+				sinkConfirmPopup.Dispose ();
 			} else {
 				SunkButtonCallback (surrenderButton);
-				exitConfirmPopup.Dispose ();
+				sinkConfirmPopup.Dispose ();
 			}
 		};
 	}

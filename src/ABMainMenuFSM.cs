@@ -285,7 +285,7 @@ public class ABMainMenuFSM : MonoBehaviour
 	
 	public void OnResetScorePressed()
 	{
-		var exitConfirmPopup = DataLayer.GraphicResources.InstantiateBinaryPopup
+		var resetConfirmPopup = DataLayer.GraphicResources.InstantiateBinaryPopup
 		(
 			selfRT,
 			LocalizationManager.LocalizedString("RESET_SAVEFILE_PROMPT_TITLE"),
@@ -293,16 +293,16 @@ public class ABMainMenuFSM : MonoBehaviour
 			LocalizationManager.LocalizedString("RESET_SAVEFILE_PROMPT_CANCEL"),
 			LocalizationManager.LocalizedString("RESET_SAVEFILE_PROMPT_CONFIRM")
 		);
-		exitConfirmPopup.DisplayBackground = true;
-		exitConfirmPopup.GetComponent<RectTransform>().offsetMax = new Vector2(5, 1990);
-		exitConfirmPopup.GetComponent<RectTransform>().offsetMin = new Vector2(-5, 1989);
+		resetConfirmPopup.DisplayBackground = true;
+		resetConfirmPopup.GetComponent<RectTransform>().offsetMax = new Vector2(5, 1990);
+		resetConfirmPopup.GetComponent<RectTransform>().offsetMin = new Vector2(-5, 1989);
 		
-		exitConfirmPopup.ButtonPressed += (buttonId) =>
+		resetConfirmPopup.ButtonPressed += (buttonId) =>
 		{
 			//CANCEL OPTION HAS ID 0
 			if(buttonId == 0)
 			{
-				exitConfirmPopup.Dispose();
+				resetConfirmPopup.Dispose();
 				OnMenuOptionPressed();
 			}
 			else
@@ -317,7 +317,7 @@ public class ABMainMenuFSM : MonoBehaviour
 				DataLayer.SendAnalitycsCustomEvent(eventName, eventParameters);
 
 				ResetSave();
-				exitConfirmPopup.Dispose();
+				resetConfirmPopup.Dispose();
 				OnMenuOptionPressed();
 			}
 		};
@@ -325,36 +325,36 @@ public class ABMainMenuFSM : MonoBehaviour
 	
 	public void OnMenuOptionPressed()
 	{
-		var exitConfirmPopup = DataLayer.GraphicResources.InstantiateBinaryMenuOptionPopup
+		var menuOptionsPopup = DataLayer.GraphicResources.InstantiateBinaryMenuOptionPopup
 		(
 			selfRT,
 			string.Empty,
 			string.Empty,
 			string.Empty
 		);
-		exitConfirmPopup.DisplayBackground = true;
+		menuOptionsPopup.DisplayBackground = true;
 
-		exitConfirmPopup.ButtonPressed += (buttonId) =>
+		menuOptionsPopup.ButtonPressed += (buttonId) =>
 		{
 			if (buttonId == 0)
 			{
 				OnCreditsPressed();
-				exitConfirmPopup.Dispose();
+				menuOptionsPopup.Dispose();
 
 				DataLayer.SendAnalitycsCustomEvent("Click credits", new Dictionary<string, object>());
 			}
 			else if (buttonId == 1)
 			{
 				OnResetScorePressed();
-				exitConfirmPopup.Dispose();
+				menuOptionsPopup.Dispose();
 			}
 			else if (buttonId == 2)
 			{
-				ToggleMusic(exitConfirmPopup.popupButtons[0]);
+				ToggleMusic(menuOptionsPopup.popupButtons[0]);
 			}
 			else if (buttonId == 3)
 			{
-				ToggleSound(exitConfirmPopup.popupButtons[1]);
+				ToggleSound(menuOptionsPopup.popupButtons[1]);
 
 			}
 		};
@@ -382,30 +382,30 @@ public class ABMainMenuFSM : MonoBehaviour
 
 	public void OnMapOptionPressed()
 	{
-		var exitConfirmPopup = DataLayer.GraphicResources.InstantiateBinarMapOptionyPopup
+		var mapOptionsPopup = DataLayer.GraphicResources.InstantiateBinarMapOptionyPopup
 		(
 			selfRT,
 			string.Empty,
 			string.Empty,
 			string.Empty
 		);
-		exitConfirmPopup.DisplayBackground = true;
+		mapOptionsPopup.DisplayBackground = true;
 
-		exitConfirmPopup.ButtonPressed += (buttonId) =>
+		mapOptionsPopup.ButtonPressed += (buttonId) =>
 		{
 			if (buttonId == 0)
 			{
-				ToggleMusic(exitConfirmPopup.popupButtons[0]);
+				ToggleMusic(mapOptionsPopup.popupButtons[0]);
 			}
 			else if (buttonId == 1)
 			{
-				ToggleSound(exitConfirmPopup.popupButtons[1]);
+				ToggleSound(mapOptionsPopup.popupButtons[1]);
 
 			}
 			else if (buttonId == 2)
 			{
 				BackToMenuPressed();
-				exitConfirmPopup.Dispose();
+				mapOptionsPopup.Dispose();
 
 			}
 		};

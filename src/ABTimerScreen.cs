@@ -452,8 +452,8 @@ public class ABTimerScreen : ABMissionScreen
         int lastSignal = 3;
         while (remainingRoundTime > 0)
         {
-            int pauseFlag = Convert.ToInt32(!(TState == TimerState.paused));
-            remainingRoundTime -= Time.deltaTime * pauseFlag;
+            int runningFactor = Convert.ToInt32(!(TState == TimerState.paused));
+            remainingRoundTime -= Time.deltaTime * runningFactor;
 
             if ((int)remainingRoundTime != lastSignal && ((int)remainingRoundTime >= 0) )
             {
@@ -760,22 +760,22 @@ public class ABTimerScreen : ABMissionScreen
     public void PrompKrakenConfirmPopup(Button myButton )
     {
         
-        GenericPopup exitConfirmPopup = DataLayer.GraphicResources.InstantiateBinaryKrakenPopup( GetComponent<RectTransform>(), 
+        GenericPopup krakenConfirmPopup = DataLayer.GraphicResources.InstantiateBinaryKrakenPopup( GetComponent<RectTransform>(), 
            LocalizationManager.LocalizedString("KRAKEN_PROMPT_TITLE"),
            LocalizationManager.LocalizedString("KRAKEN_PROMPT_DESCRIPTION"),
            LocalizationManager.LocalizedString("KRAKEN_PROMPT_CANCEL"),
            LocalizationManager.LocalizedString("KRAKEN_PROMPT_CONFIRM") );
 
-        exitConfirmPopup.DisplayBackground = true;
+        krakenConfirmPopup.DisplayBackground = true;
 
         myButton.interactable = false;
 
-        exitConfirmPopup.ButtonPressed += (int buttonId) =>
+        krakenConfirmPopup.ButtonPressed += (int buttonId) =>
         {
             // 0 cancel, 1 confirm
             if (buttonId == 0) // annulla
             {
-                exitConfirmPopup.Dispose();
+                krakenConfirmPopup.Dispose();
                 myButton.interactable = true;
             }
             else // conferma
@@ -788,7 +788,7 @@ public class ABTimerScreen : ABMissionScreen
 
                 DEV_completeCountdown();
 
-                exitConfirmPopup.Dispose();
+                krakenConfirmPopup.Dispose();
                 
             }
 

@@ -32,8 +32,8 @@ public class ChapterDurationLabel : MonoBehaviour
             }
         }
 
-        int time = chapterDuration / 60;
+        int minutes = chapterDuration / 60;
 
-        chapterDurationLabel.text = string.Format("{0} : {1:D2} minutes", time, chapterDuration - time * 60);
+        chapterDurationLabel.text = string.Format("{0} : {1:D2} minutes", minutes, chapterDuration - minutes * 60);
     }
 }

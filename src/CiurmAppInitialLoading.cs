@@ -7,7 +7,7 @@ public class CiurmAppInitialLoading : MonoBehaviour
 	public Animator loadingAnimator;
 	public GameObject eventSystemGameObject;
 	public GameObject exclusives185;
-	float startTime;
+	float elapsedTime;
 
 	public static float Aspect
 	{
@@ -41,9 +41,9 @@ public class CiurmAppInitialLoading : MonoBehaviour
 		do
 		{
 			yield return null;
-			startTime += Time.deltaTime;
+			elapsedTime += Time.deltaTime;
 		}
-		while(startTime < 6.5 && loadingAnimator.GetBool("skipSplashScreen") == false);
+		while(elapsedTime < 6.5 && loadingAnimator.GetBool("skipSplashScreen") == false);
 		
 		eventSystemGameObject.SetActive(false);
 		
@@ -55,7 +55,7 @@ public class CiurmAppInitialLoading : MonoBehaviour
 	
 	public void SkipSplashScreen()
 	{
-		startTime += 10;
+		elapsedTime += 10;
 		loadingAnimator.SetBool("skipSplashScreen", true);
 	}
 }

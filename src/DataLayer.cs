@@ -121,8 +121,8 @@ public class DataLayer
 		/// <returns>The popup script reference</returns>
 		public static GenericPopup InstantiateDEVPopup( RectTransform parent, string title, string message )
         {
-			var rParent = Resources.Load<RectTransform>( "_DEV/DEVPopup");
-			var rResource = UnityEngine.Object.Instantiate<RectTransform>( rParent );
+			var prefab = Resources.Load<RectTransform>( "_DEV/DEVPopup");
+			var rResource = UnityEngine.Object.Instantiate<RectTransform>( prefab );
 			var gpResource = rResource.GetComponentInChildren<GenericPopup>();
 
 			gpResource.Title = title;
@@ -140,11 +140,11 @@ public class DataLayer
         public static float MoveAnimationAnchoredPos(int posX34 = -136, int posX916 = -474)
         {
             // in that range we want to lerp posx
-            float currentResoultion = (float)Screen.width / (float)Screen.height;
+            float currentAspect = (float)Screen.width / (float)Screen.height;
 			float lerp4x3 = 4.0f/3.0f;
 			float lerp16x9 = 16.0f/9.0f;
 
-            float fLerp = Mathf.InverseLerp( lerp4x3, lerp16x9, currentResoultion );
+            float fLerp = Mathf.InverseLerp( lerp4x3, lerp16x9, currentAspect );
             return Mathf.Lerp(posX34, posX916, fLerp);
         }
 
@@ -154,8 +154,8 @@ public class DataLayer
         /// <returns>The popup script reference</returns>
         public static GenericPopup InstantiateBinarySurrenderPopup( RectTransform parent, string title, string message, string cancelLabel, string confirmLabel )
         {
-            var rParent = Resources.Load<RectTransform>( "Popups/Popup_Binary_surrender" );
-			var rResource = UnityEngine.Object.Instantiate<RectTransform>( rParent );
+            var prefab = Resources.Load<RectTransform>( "Popups/Popup_Binary_surrender" );
+			var rResource = UnityEngine.Object.Instantiate<RectTransform>( prefab );
 			var gpResource = rResource.GetComponentInChildren<GenericPopup>();
 
 			gpResource.Title = title;
@@ -184,8 +184,8 @@ public class DataLayer
 		/// <returns>The popup script reference</returns>
 		public static GenericPopup InstantiateBinaryPopup( RectTransform parent, string title, string message, string cancelLabel, string confirmLabel )
 		{
-			var rParent = Resources.Load<RectTransform>( "Popups/Popup_Binary" );
-			var rResource = UnityEngine.Object.Instantiate<RectTransform>( rParent );
+			var prefab = Resources.Load<RectTransform>( "Popups/Popup_Binary" );
+			var rResource = UnityEngine.Object.Instantiate<RectTransform>( prefab );
 			var gpResource = rResource.GetComponentInChildren<GenericPopup>();
 
 			gpResource.Title = title;
@@ -211,8 +211,8 @@ public class DataLayer
 		/// <returns>The popup script reference</returns>
 		public static GenericPopup InstantiateBinaryPopupCredits( RectTransform parent )
 		{
-			var rParent = Resources.Load<RectTransform>( "Popups/Popup_Credits" );
-			var rResource = UnityEngine.Object.Instantiate<RectTransform>( rParent );
+			var prefab = Resources.Load<RectTransform>( "Popups/Popup_Credits" );
+			var rResource = UnityEngine.Object.Instantiate<RectTransform>( prefab );
 			var gpResource = rResource.GetComponentInChildren<GenericPopup>();
 
 			rResource.SetParent( parent );
@@ -229,8 +229,8 @@ public class DataLayer
 		/// <returns>The popup script reference</returns>
 		public static GenericPopup InstantiateBinaryKrakenPopup( RectTransform parent, string title, string message, string cancelLabel, string confirmLabel )
 		{
-			var rParent = Resources.Load<RectTransform>( "Popups/Popup_Binary_kraken" );
-			var rResource = UnityEngine.Object.Instantiate<RectTransform>( rParent );
+			var prefab = Resources.Load<RectTransform>( "Popups/Popup_Binary_kraken" );
+			var rResource = UnityEngine.Object.Instantiate<RectTransform>( prefab );
 			var gpResource = rResource.GetComponentInChildren<GenericPopup>();
 
 			gpResource.Title = title;
@@ -256,8 +256,8 @@ public class DataLayer
 		/// <returns>The popup script reference</returns>
 		public static GenericPopup InstantiateBinarMapOptionyPopup( RectTransform parent, string title, string cancelLabel, string confirmLabel )
         {
-			var rParent = Resources.Load<RectTransform>( "Popups/Popup_BinaryMapOption" );
-			var rResource = UnityEngine.Object.Instantiate<RectTransform>( rParent );
+			var prefab = Resources.Load<RectTransform>( "Popups/Popup_BinaryMapOption" );
+			var rResource = UnityEngine.Object.Instantiate<RectTransform>( prefab );
 			var gpResource = rResource.GetComponentInChildren<GenericPopup>();
 
 			gpResource.Title = title;
@@ -295,8 +295,8 @@ public class DataLayer
 		/// <returns>The popup script reference</returns>
 		public static GenericPopup InstantiateBinaryMenuOptionPopup( RectTransform parent, string title, string cancelLabel, string confirmLabel )
         {
-			var rParent = Resources.Load<RectTransform>( "Popups/Popup_BinaryMenuOption" );
-			var rResource = UnityEngine.Object.Instantiate<RectTransform>( rParent );
+			var prefab = Resources.Load<RectTransform>( "Popups/Popup_BinaryMenuOption" );
+			var rResource = UnityEngine.Object.Instantiate<RectTransform>( prefab );
 			var gpResource = rResource.GetComponentInChildren<GenericPopup>();
 
 			gpResource.Title = title;
@@ -333,11 +333,11 @@ public class DataLayer
 		/// <returns>The popup script reference</returns>
 		public static MissionBriefingPopup InstantiateBriefPopup( RectTransform parent, int missionId )
         {
-			var rParent = Resources.Load<RectTransform>( "Popups/Popup_MissionBrief" );
-            var briefId = Resources.Load<MissionBriefingData>( "ScriptableObjects/_Missions/brief_" + missionId );
-			var rResource = UnityEngine.Object.Instantiate<RectTransform>( rParent );
+			var prefab = Resources.Load<RectTransform>( "Popups/Popup_MissionBrief" );
+            var briefData = Resources.Load<MissionBriefingData>( "ScriptableObjects/_Missions/brief_" + missionId );
+			var rResource = UnityEngine.Object.Instantiate<RectTransform>( prefab );
 			var gpResource = rResource.GetComponentInChildren<MissionBriefingPopup>();
-            gpResource.PopulateUI( briefId );
+            gpResource.PopulateUI( briefData );
 
 			rResource.SetParent( parent );
 			rResource.localScale = Vector3.one;
@@ -364,8 +364,8 @@ public class DataLayer
                 }
             }
             
-			var rParent = Resources.Load<RectTransform>( "Popups/Popup_CardDescription" );
-            var rResource = UnityEngine.Object.Instantiate<RectTransform>( rParent );
+			var prefab = Resources.Load<RectTransform>( "Popups/Popup_CardDescription" );
+            var rResource = UnityEngine.Object.Instantiate<RectTransform>( prefab );
 			var gpResource = rResource.GetComponentInChildren<CardDescriptionPopup>();
             gpResource.PopulateUI( cardId, true );
 
@@ -384,8 +384,8 @@ public class DataLayer
 		/// <returns>The popup script reference</returns>
 		public static CardDescriptionPopup InstantiateUnlockedUpgradePopup( RectTransform parent, Upgrades unlockedUpgrade )
 		{
-			var rParent = Resources.Load<RectTransform>( "Popups/Popup_Upgrade" );
-			var rResource = UnityEngine.Object.Instantiate<RectTransform>( rParent );
+			var prefab = Resources.Load<RectTransform>( "Popups/Popup_Upgrade" );
+			var rResource = UnityEngine.Object.Instantiate<RectTransform>( prefab );
 			var gpResource = rResource.GetComponentInChildren<CardDescriptionPopup>();
 			gpResource.PopulateUI( (CardsDeckEnum)( 100 + ( (int)unlockedUpgrade ) ), false );
 
@@ -407,8 +407,8 @@ public class DataLayer
 		/// <returns>The instantiated background transform.</returns>
 		public static RectTransform InstantiateMissionBackground( int missionIndex )
 		{
-			var rParent = Resources.Load<RectTransform>( "Prefabs/Missions/Backgrounds/MissionBackground_" + missionIndex );
-			return UnityEngine.Object.Instantiate<RectTransform>( rParent );
+			var prefab = Resources.Load<RectTransform>( "Prefabs/Missions/Backgrounds/MissionBackground_" + missionIndex );
+			return UnityEngine.Object.Instantiate<RectTransform>( prefab );
 		}
 
 		/// <summary>
@@ -486,9 +486,9 @@ public class DataLayer
 		/// Gets the reference to an upgrade prefab for a specified upgrade id
 		/// </summary>
 		/// <returns>The prefab reference</returns>
-		public static RectTransform GetPrefabRef_Upgrade( CardsDeckEnum tokenId )
+		public static RectTransform GetPrefabRef_Upgrade( CardsDeckEnum upgradeId )
 		{
-			return Resources.Load<RectTransform>( "Prefabs/Upgrade/" + tokenId.ToString() );
+			return Resources.Load<RectTransform>( "Prefabs/Upgrade/" + upgradeId.ToString() );
 		}
 
 		#endregion
@@ -697,13 +697,13 @@ public class DataLayer
 		/// <param name="campaignSlot">index of the campaign slot to load</param>
 		public static bool LoadCampaign(int campaignSlot=0)
 		{
-			string beData = PlayerPrefs.GetString( currentCampaingKey, string.Empty );
-			if( string.IsNullOrEmpty( beData ) )
+			string encodedCampaign = PlayerPrefs.GetString( currentCampaingKey, string.Empty );
+			if( string.IsNullOrEmpty( encodedCampaign ) )
 			{
 				return false;
 			}
 			
-			byte[] data = Convert.FromBase64String( beData );
+			byte[] data = Convert.FromBase64String( encodedCampaign );
 			IFormatter formatter = new BinaryFormatter();
 			
 			using(MemoryStream stream = new MemoryStream( data ))

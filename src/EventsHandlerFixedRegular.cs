@@ -21,7 +21,7 @@ public class EventsHandlerFixedRegular : IMissionEventsHandler {
         List<EventsSequence.SuddenEvent> randomEvents = new List<EventsSequence.SuddenEvent>();
 
         System.Random rgen = new System.Random();
-        int nullEvent = 0;
+        int eventTime = 0;
 
         int lastNull = -1;
 
@@ -37,8 +37,8 @@ public class EventsHandlerFixedRegular : IMissionEventsHandler {
 
         for(int i=0;i<suddenEventsTiming.Length;i++){
             suddenEventsTiming[i] = new SuddenEventOccurrence();
-            nullEvent+=suddenEventsData.minimumGap;
-            suddenEventsTiming[i].occurrenceTime = nullEvent;
+            eventTime+=suddenEventsData.minimumGap;
+            suddenEventsTiming[i].occurrenceTime = eventTime;
             suddenEventsTiming[i].eventReference = randomEvents[i];
 
         }

@@ -11,7 +11,7 @@ public class InputSlotGraphic : MonoBehaviour
 
     public InputConfiguration config;
 
-    IInputSlot configValue;
+    IInputSlot inputSlot;
 
     public interface IInputSlot
     {
@@ -36,16 +36,16 @@ public class InputSlotGraphic : MonoBehaviour
     {
         get
         {
-            if (configValue != null)
+            if (inputSlot != null)
             {
 
                 if (config.isWinningConditionCheck)
                 {
-                    return configValue.InputValue;
+                    return inputSlot.InputValue;
                 }
                 else
                 {
-                    return configValue.InputValue * config.scoreMultiplayer;
+                    return inputSlot.InputValue * config.scoreMultiplayer;
                 }
 
             }
@@ -93,8 +93,8 @@ public class InputSlotGraphic : MonoBehaviour
         iRect.localScale = Vector3.one;
         iRect.localPosition = Vector3.zero;
 
-        configValue = iRect.GetComponentInChildren<IInputSlot>();
-        configValue.Configure(iConfig.defValue, iConfig.step, iConfig.valueBounds, iConfig.description, _isShipDamage);
+        inputSlot = iRect.GetComponentInChildren<IInputSlot>();
+        inputSlot.Configure(iConfig.defValue, iConfig.step, iConfig.valueBounds, iConfig.description, _isShipDamage);
 
     }
 

@@ -29,17 +29,17 @@ public class MissionCompletedResultsScreen : BasicUIScreen
 
     IEnumerator animateFame()
     {
-        float start = 0.0f;
+        float elapsed = 0.0f;
         float next = 0.5f;
         int step = 0;
 
         int[] thresholds = fameResults.difficultyValues[DataLayer.Instance.Difficulty].thresholds;
 
-        while (start < next)
+        while (elapsed < next)
         {
-            start += Time.deltaTime;
+            elapsed += Time.deltaTime;
 
-            if(step < thresholds.Length && start >= next && FinalScore >= thresholds[step])
+            if(step < thresholds.Length && elapsed >= next && FinalScore >= thresholds[step])
             {
                 next += 0.5f;
                 fameBadges[step].gameObject.SetActive(true);

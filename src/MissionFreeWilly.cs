@@ -8,20 +8,20 @@ public class MissionFreeWilly : CustomBackground
 	bool running;
 	
 	IEnumerator StartCO() {
-		float throwCountdown = 5 + UnityEngine.Random.Range(5f, 7f);
-		float throwCountdown2 = 5 + UnityEngine.Random.Range(5f, 7f);
+		float firstShipCountdown = 5 + UnityEngine.Random.Range(5f, 7f);
+		float secondShipCountdown = 5 + UnityEngine.Random.Range(5f, 7f);
 		running = true;
 		while (running) {
 			yield return null;
-			throwCountdown-=Time.deltaTime;
-			throwCountdown2-=Time.deltaTime;
-			if (throwCountdown <= 0) {
+			firstShipCountdown-=Time.deltaTime;
+			secondShipCountdown-=Time.deltaTime;
+			if (firstShipCountdown <= 0) {
 				shipanimators[0].SetBool ("play", !shipanimators [0].GetBool ("play"));
-				throwCountdown = 5 + UnityEngine.Random.Range(5f, 7f);
+				firstShipCountdown = 5 + UnityEngine.Random.Range(5f, 7f);
 			}
-			if (throwCountdown2 <= 0) {
+			if (secondShipCountdown <= 0) {
 				shipanimators[1].SetBool ("play", !shipanimators [1].GetBool ("play"));
-				throwCountdown2 = 5 + UnityEngine.Random.Range(5f, 7f);
+				secondShipCountdown = 5 + UnityEngine.Random.Range(5f, 7f);
 			}
 		}
 	}

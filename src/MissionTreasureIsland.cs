@@ -9,14 +9,14 @@ public class MissionTreasureIsland : CustomBackground
 	bool running;
 
 	IEnumerator StartCO() {
-		float throwCountdown = 5 + UnityEngine.Random.Range(5f, 7f);
+		float shotCountdown = 5 + UnityEngine.Random.Range(5f, 7f);
 		running = true;
 		while (running) {
 			yield return null;
-			throwCountdown-=Time.deltaTime;
-			if (throwCountdown <= 0) {
+			shotCountdown-=Time.deltaTime;
+			if (shotCountdown <= 0) {
 				pirata.SetTrigger ("shot");
-				throwCountdown = 5 + UnityEngine.Random.Range(5f, 7f);
+				shotCountdown = 5 + UnityEngine.Random.Range(5f, 7f);
 			}
 		}
 	}

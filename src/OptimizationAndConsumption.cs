@@ -48,7 +48,7 @@ public class OptimizationAndConsumption : MonoBehaviour {
         }
     }
 
-    private IEnumerator myCO()
+    private IEnumerator updateBatteryCO()
     {
         while (true) { 
             textArray[8].text = GetBatteryLevel().ToString();

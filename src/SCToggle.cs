@@ -85,7 +85,7 @@ public class SCToggle : SCButton
 	}
 	protected override void onPerimeterCrossed()
 	{
-		int integer = (!this._isOn) ? SCButton.AnimatorButtonState.IDLE : SCButton.AnimatorButtonState.ACTIVE;
-		this.BS = ((this.currentCursorState == SCButton.CursorState.Inside) ? SCButton.AnimatorButtonState.PRESSED : integer);
+		int restingState = (!this._isOn) ? SCButton.AnimatorButtonState.IDLE : SCButton.AnimatorButtonState.ACTIVE;
+		this.BS = ((this.currentCursorState == SCButton.CursorState.Inside) ? SCButton.AnimatorButtonState.PRESSED : restingState);
 	}
 }
